@@ -159,6 +159,13 @@ public static class GameConsts{
 
 	public const int AdsInterstitial_TakeOff = 3;
 
+	/// <summary>
+	/// Indices of SoundManager's gem sound sources, as PlayDia takes them.
+	/// </summary>
+	public static class SoundDia {
+		public const int DIA_1 = 1;
+	}
+
 	#endregion
 
 

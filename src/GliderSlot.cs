@@ -160,7 +160,7 @@ public class GliderSlot : MonoBehaviour
         else
         {
             SetLock(true);
-            if (info.price_type == GameConsts.PRICE_TYPE.NONE)
+            if (info.price_type == GameConsts.PRICE_TYPE.DEFAULT)
             {
             }
             else if (info.price_type == GameConsts.PRICE_TYPE.DIAMON)
@@ -285,7 +285,7 @@ public class GliderSlot : MonoBehaviour
         else
         {
             SetLock(true);
-            if (info.price_type == GameConsts.PRICE_TYPE.NONE)
+            if (info.price_type == GameConsts.PRICE_TYPE.DEFAULT)
             {
             }
             else if (info.price_type == GameConsts.PRICE_TYPE.DIAMON)
@@ -372,7 +372,7 @@ public class GliderSlot : MonoBehaviour
 
         if (!buy)
         {
-            if (info.price_type == GameConsts.PRICE_TYPE.NONE)
+            if (info.price_type == GameConsts.PRICE_TYPE.DEFAULT)
             {
             }
             else if (info.price_type == GameConsts.PRICE_TYPE.DIAMON)
@@ -451,7 +451,7 @@ public class GliderSlot : MonoBehaviour
         {
             // On a completed purchase the diamond and ad buttons stay visible but read "0", while
             // the other button kinds are hidden.
-            if (info.price_type == GameConsts.PRICE_TYPE.NONE)
+            if (info.price_type == GameConsts.PRICE_TYPE.DEFAULT)
             {
             }
             else if (info.price_type == GameConsts.PRICE_TYPE.DIAMON)
@@ -562,7 +562,7 @@ public class GliderSlot : MonoBehaviour
     /// <summary>
     /// Spins the button for about half a second, then shows the updated price.
     /// </summary>
-    public IEnumerator CoReflashPrice(bool buy)
+    public IEnumerator CoReflashPrice(bool buy = true)
     {
         buttonTween.enabled = true;
         Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(0);

@@ -47,7 +47,7 @@ public class LoadingUI : MonoBehaviour
     /// <summary>
     /// Fades over 0.2 s: alpha = 1 - remaining*5, so 0.1 s left gives 0.5.
     /// </summary>
-    public IEnumerator FadeIn(bool progress, UIWidget widget, GameObject obj)
+    public IEnumerator FadeIn(bool progress, UIWidget widget, GameObject obj = null)
     {
         if (progress)
         {
@@ -79,7 +79,7 @@ public class LoadingUI : MonoBehaviour
         Reset();
     }
 
-    public IEnumerator FadeOut(bool progress, UIWidget widget, GameObject obj)
+    public IEnumerator FadeOut(bool progress, UIWidget widget, GameObject obj = null)
     {
         if (progress)
         {
