@@ -142,6 +142,11 @@ public class GameHost
             Print("error: no button shown: " + target);
             return;
         }
+        if (found.Count > 1 && found.Exists(button => Matches(button.transform, path, true)))
+        {
+            // A path of direct parents tells a button from deeper ones of the same name.
+            found = found.FindAll(button => Matches(button.transform, path, true));
+        }
         if (found.Count > 1)
         {
             Print("error: more than one button " + target + ": " + string.Join(", ", found.ConvertAll(PathOf)));
@@ -157,8 +162,11 @@ public class GameHost
         Steps(1);
     }
 
-    /// <summary>The object is named path's last part, and its ancestors hold the others in order.</summary>
-    private static bool Matches(Transform obj, string[] path)
+    /// <summary>
+    /// The object is named path's last part, and its ancestors hold the others in order (with direct,
+    /// its nearest ancestors are exactly the others).
+    /// </summary>
+    private static bool Matches(Transform obj, string[] path, bool direct = false)
     {
         if (obj.name != path[path.Length - 1])
         {
@@ -170,6 +178,10 @@ public class GameHost
             if (t.name == path[i])
             {
                 i--;
+            }
+            else if (direct)
+            {
+                return false;
             }
         }
         return i < 0;

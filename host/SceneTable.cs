@@ -77,7 +77,7 @@ public static class SceneTable
         ["GameOverUI.shareButton"] = new Spec { Holder = "Share" },
         ["GameOverUI.leaderboardButton"] = new Spec { Holder = "Leaderboard" },
         ["TitleUI.playButton .settingButton .shopButton"] = new Spec { Holder = "startUI" },
-        ["TitleSettingUI.bgmButton .soundButton .vibButton .creditButton .myInfoButton .helpButton .noAds .restore .reset .signOut .bgmOff .soundOff .vibOff"] = new Spec { Holder = "menu" },
+        ["TitleSettingUI.bgmButton .soundButton .vibButton .creditButton .myInfoButton .helpButton .noAds .restore .reset .signOut"] = new Spec { Holder = "menu" },
         ["TitleSettingUI.noAdsButton"] = new Spec { Holder = "noAds" },
         ["TitleSettingUI.restoreButton"] = new Spec { Holder = "restore" },
         ["TitleSettingUI.resetButton"] = new Spec { Holder = "reset" },
@@ -94,6 +94,11 @@ public static class SceneTable
         ["GliderSlot.starButton"] = new Spec { Holder = "star" },
         ["GliderSlot.shareButton"] = new Spec { Holder = "share" },
         ["GliderSlot.noAdsButton"] = new Spec { Holder = "noAds" },
+
+        // Art that has no label of its own, drawn as one so that `screen` shows it
+        ["TitleSettingUI.bgmOff .soundOff .vibOff"] = new Spec { Holder = "menu", With = new[] { Part.Of<UILabel>("text", "off") } },
+        ["TitleSettingUI.credit"] = new Spec { With = new[] { Part.Of<UILabel>("text", "credit text") } },
+        ["TitleHelpUI"] = new Spec { With = new[] { Part.Of<UILabel>("text", "help text") } },
     });
 
     /// <summary>

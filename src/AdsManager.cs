@@ -58,8 +58,6 @@ public class AdsManager : MonoBehaviour
         rewardBasedVideo.OnAdFailedToLoad           += HandleRewardBasedVideoFailedToLoad;
         rewardBasedVideo.OnAdRewarded               += HandleRewardBasedVideoRewarded;
         rewardBasedVideo.OnAdClosed                 += HandleRewardBasedVideoClosed;
-
-        RequestInterstitialAd();
     }
 
     //******************************************************************
@@ -76,6 +74,9 @@ public class AdsManager : MonoBehaviour
         string adUnitId                             = IsIos() ? GameConsts.iOS_Banner_AdUnitId : GameConsts.Android_Banner_AdUnitId;
         bannerView                                  = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
         bannerView.LoadAd(CreateAdRequest());
+
+        // The save is known now: the interstitial is loaded only for a player who still has ads.
+        RequestInterstitialAd();
     }
 
     public void DestroyBannerAd()

@@ -56,25 +56,13 @@ public class DataManager
         catch (System.Exception e)
         {
             Debug.LogError("DataLoad: " + e.Message);
-            save = null;
         }
 
-        // The selected glider indexes the models, so a save pointing outside them cannot be used.
-        if (save == null || save.glider_idx < 0 || save.glider_idx >= GameConsts.Glider_TotalCount)
+        if (save == null)
         {
             Singleton<WindIsComing>.Instance.Scene.Title.loginUI.DataLoadFail();
             return;
         }
-
-        if (save.UnlockedAchievements == null)
-        {
-            save.UnlockedAchievements = new List<string>();
-        }
-        if (save.buy_glider == null)
-        {
-            save.buy_glider = new List<int>();
-        }
-        OwnDefaultGlider(save);
 
         Glider.save = save;
 

@@ -183,7 +183,6 @@ public class InAppManager : MonoBehaviour, IStoreListener
                 if (Singleton<WindIsComing>.Instance.titleState == GameConsts.TITLE_STATE.SHOP)
                 {
                     Singleton<WindIsComing>.Instance.Data.Glider.shopSelectIdx = 27;
-                    Singleton<WindIsComing>.Instance.Data.Save.glider_idx = 27;
                 }
                 if (Singleton<WindIsComing>.Instance.titleState == GameConsts.TITLE_STATE.SETTING || Singleton<WindIsComing>.Instance.titleState == GameConsts.TITLE_STATE.SHOP)
                 {
@@ -234,7 +233,6 @@ public class InAppManager : MonoBehaviour, IStoreListener
             if (Singleton<WindIsComing>.Instance.titleState == GameConsts.TITLE_STATE.SHOP)
             {
                 Singleton<WindIsComing>.Instance.Data.Glider.shopSelectIdx = 27;
-                Singleton<WindIsComing>.Instance.Data.Save.glider_idx = 27;
             }
         }
         Singleton<WindIsComing>.Instance.Data.DataSave();
