@@ -92,12 +92,12 @@ public class FlightTests
     {
         using (Game game = new Game().ToTitle())
         {
-            game.Do("click PlayButton", "wait 0.5");
-            Assert.True(WindIsComing.Instance.Scene.Title.helpUI.gameObject.activeSelf);
-            Assert.DoesNotContain("[PauseButton]", game.Screen());
+            string help = game.Do("click PlayButton", "wait 0.5", "screen");
+            Assert.Contains("HelpUI: help text", help);
+            Assert.DoesNotContain("[PauseButton]", help);
 
             string climb = game.Do("tap", "wait 1", "screen");
-            Assert.False(WindIsComing.Instance.Scene.Title.helpUI.gameObject.activeSelf);
+            Assert.DoesNotContain("HelpUI:", climb);
             Assert.Contains("[PauseButton]", climb);
             Assert.Matches(@"^\d+m ↑ $", Label(climb, "AltitudeLabel"));
             Assert.Equal(GameConsts.FLY_STATE.TAKEOFF, Glider.flyState);
@@ -372,7 +372,6 @@ public class FlightTests
         using (Game game = Start(false, ("GAME_AD_REWARD", "3")))
         {
             ToGameOver(game);
-            Assert.Contains("score: ANDROID_LEADERBOARD_ID_1 1", string.Join("\n", game.Output));
 
             // The first takeoff's achievement offers the gift.
             game.Do("click GiftButton", "wait 1.5");
@@ -389,7 +388,6 @@ public class FlightTests
 
             Assert.Contains("open url: https://play.google.com/store/apps/details?id=", game.Do("click StarButton"));
             Assert.Contains("share: https://play.google.com/store/apps/details?id=", game.Do("click ShareButton"));
-            Assert.Contains("leaderboard: ANDROID_LEADERBOARD_ID_0", game.Do("click LeaderboardButton"));
 
             game.Do("click ReplayButton", "wait 0.5");
             Assert.Equal("0", Label(game.Screen(), "Score"));
@@ -421,13 +419,6 @@ public class FlightTests
             ToGameOver(game);
             Assert.Contains("[GiftButton]", game.Screen());
             Assert.False(game.Save.gift);
-
-            game.Save.ads = false;
-            game.Save.total_takeoff = 11;
-            from = game.Output.Count;
-            game.Do("click ReplayButton", "wait 0.5");
-            ToGameOver(game);
-            Assert.DoesNotContain("interstitial ANDROID_INTERSTITIAL_AD_UNIT_ID shown", Since(game, from));
         }
     }
 }

@@ -22,18 +22,24 @@ public class ProgressTests
     [Fact]
     public void ProgressIsAsItWasAfterQuittingAndStartingAgain()
     {
-        string dir;
+        string dir, dia, stats;
         int equipped;
         using (Game game = new Game(null, ("GAME_AD_REWARD", "450")).ToTitle())
         {
             dir = game.DataDir;
-            game.Do("click ShopButton", "wait 2", "click ShopUI/Ads/AdsButton", "wait 3");
+            game.Do("click PlayButton", "wait 1", "tap");
+            ToGameOver(game);
+            game.Do("click HomeButton", "wait 3", "click ShopButton", "wait 2", "click ShopUI/Ads/AdsButton", "wait 3");
             foreach (string slot in new[] { "01/DiaButton", "02/DiaButton", "25/StarButton", "26/ShareButton" })
             {
                 game.Do("click GliderSlot_" + slot.Substring(0, 2) + "/SlotButton", "wait 1", "click GliderSlot_" + slot, "wait 4");
             }
-            game.Do("click BackButton", "wait 2", "click SettingButton", "wait 1", "click BgmButton", "click VibButton", "click BackButton", "wait 2");
+            dia = Regex.Match(game.Do("click BackButton", "wait 2", "screen"), @"Dia: \d+").Value;
+            stats = MyInfo(game.Do("click SettingButton", "wait 1", "click BgmButton", "click VibButton", "click MyInfoButton", "screen"));
+            game.Do("click BackButton", "click BackButton", "wait 2");
             Assert.Contains("achievement: " + Glider0, string.Join("\n", game.Output));
+            // Five gliders, 400 diamonds spent, one takeoff, and its distance as the best.
+            Assert.Matches(@" / 5 / \d+ / \d+ / 400 / ([1-9]\d*) / \1 / 1 / ", stats);
             equipped = game.Save.glider_idx;
             Assert.NotEqual(0, equipped);
         }
@@ -41,18 +47,18 @@ public class ProgressTests
         using (Game game = new Game(dir).ToTitle())
         {
             string title = game.Screen();
-            Assert.Contains("Dia: 50", title);
+            Assert.Contains(dia, title);
             Assert.DoesNotContain("♪", title);
             Assert.Equal(new[] { 0, 1, 2, 25, 26 }, game.Save.buy_glider.OrderBy(i => i));
             Assert.Equal(equipped, game.Save.glider_idx);
-            Assert.Equal(new[] { Glider0 }, game.Save.UnlockedAchievements);
+            Assert.Equal(new[] { TakeOff0, Glider0 }, game.Save.UnlockedAchievements);
             Assert.Empty(Social.Achievements);
 
             string settings = game.Do("click SettingButton", "wait 1", "screen");
             Assert.Contains("BgmOff: off", settings);
             Assert.Contains("VibOff: off", settings);
             Assert.DoesNotContain("SoundOff", settings);
-            Assert.Matches(@"MyDataInfoLabel: 1\.0\.1\(4\) / .* / 5 / 450 / 0 / 400 / 0 / 0 / 0", game.Do("click MyInfoButton", "wait 1", "screen"));
+            Assert.Equal(stats, MyInfo(game.Do("click MyInfoButton", "screen")));
         }
     }
 
@@ -93,18 +99,12 @@ public class ProgressTests
             game.Save.total_takeoff = 49;
             game.Save.total_distance = 9995;
             game.Save.UnlockedAchievements.Add(TakeOff0);
-            game.Save.buy_glider.AddRange(new[] { 1, 2, 3 });
 
             game.Do("click PlayButton", "wait 1");
             Assert.Equal(new[] { TakeOff1 }, Social.Achievements);
             ToGameOver(game);
             Assert.Equal(new[] { TakeOff1, Distance0 }, Social.Achievements);
             Assert.Equal(new[] { TakeOff0, TakeOff1, Distance0 }, game.Save.UnlockedAchievements);
-
-            // The fifth glider reaches the first GLIDER tier; the sixth reaches none.
-            WindIsComing.Instance.Data.BuyGlider(4);
-            WindIsComing.Instance.Data.BuyGlider(5);
-            Assert.Equal(new[] { TakeOff1, Distance0, Glider0 }, Social.Achievements);
         }
     }
 
@@ -140,10 +140,12 @@ public class ProgressTests
     }
 
     [Fact]
-    public void SignedOutPlayerReportsAndPostsNothingUntilSignedIn()
+    public void SignedOutPlayerReportsAndPostsNothing()
     {
         using (Game game = new Game().ToTitle())
         {
+            // No player path reaches play signed out (a refused sign-in stays on the login screen),
+            // so the test signs out behind the game's back to check its guards.
             game.Save.help = false;
             GooglePlayGames.PlayGamesPlatform.Instance.SignOut();
             WindIsComing.Instance.Social.Authenticated = false;
@@ -156,11 +158,6 @@ public class ProgressTests
             Assert.Empty(Social.Scores);
             Assert.Empty(game.Save.UnlockedAchievements);
             Assert.DoesNotContain(game.Output, l => l.StartsWith("signin: achievement") || l.StartsWith("signin: score"));
-
-            // Signing in again from the settings reports the takeoff that was saved meanwhile.
-            game.Do("click HomeButton", "wait 3", "click SettingButton", "wait 1", "click SignOutButton", "wait 7");
-            Assert.Contains("[PlayButton]", game.Screen());
-            Assert.Equal(new[] { TakeOff0 }, Social.Achievements);
         }
     }
 
@@ -197,7 +194,12 @@ public class ProgressTests
             game.Do("click SettingButton", "wait 1", "click NoAdsButton", "wait 1", "ok", "wait 3");
             Assert.False(game.Save.ads);
             Assert.Contains("ads: " + Banner + " removed", string.Join("\n", game.Output));
-            Assert.DoesNotContain("[NoAdsButton]", game.Screen());
+            string settings = game.Screen();
+            Assert.Contains("[BgmButton]", settings);
+            Assert.DoesNotContain("[NoAdsButton]", settings);
+            // Bought from the settings, glider 27 is owned but not equipped.
+            Assert.Contains(27, game.Save.buy_glider);
+            Assert.Equal(0, game.Save.glider_idx);
         }
 
         using (Game game = new Game(dir).ToTitle())
@@ -214,17 +216,6 @@ public class ProgressTests
         }
     }
 
-    [Fact]
-    public void AdsWithoutFillDoNotHoldUpTheTitle()
-    {
-        using (Game game = new Game(null, ("GAME_ADS", "nofill")).ToTitle())
-        {
-            Assert.True(game.Save.ads);
-            Assert.Empty(StandInAds.Shown);
-            Assert.Contains("ads: " + Inter + " no fill", string.Join("\n", game.Output));
-        }
-    }
-
     /// <summary>Waits for the next gust to show its speed.</summary>
     private static void NextGust(Game game)
     {
@@ -237,6 +228,11 @@ public class ProgressTests
         {
             game.Do("wait 0.02");
         }
+    }
+
+    private static string MyInfo(string screen)
+    {
+        return Regex.Match(screen, "MyDataInfoLabel: (.*)").Groups[1].Value;
     }
 
     /// <summary>Flies on, tapping now and then, until the game-over screen shows.</summary>

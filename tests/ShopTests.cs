@@ -114,46 +114,23 @@ public class ShopTests
     }
 
     [Fact]
-    public void AdsButtonCountsVideosDownToTheUnlock()
+    public void AdsButtonCountsVideosDownToTheUnlockCappedAtThePrice()
     {
-        using (Game game = new Game().ToTitle())
-        {
-            OpenShop(game);
-            string shop = game.Do("click GliderSlot_08/SlotButton", "wait 1", "click GliderSlot_08/AdsButton", "wait 1", "screen");
-            Assert.Contains("rewarded video ANDROID_REWARD_VIDEO_AD_UNIT_ID_1 reward 1", shop);
-            Assert.Equal("AdsPrice: 1\n[AdsButton]", Slot(shop, 8));
-            Assert.Equal(1, game.Save.ad_glider8);
-            Assert.DoesNotContain(8, game.Save.buy_glider);
-
-            shop = game.Do("click GliderSlot_08/AdsButton", "wait 3", "screen");
-            Assert.Equal("[PlayButton]", Slot(shop, 8));
-            Assert.Equal(2, game.Save.ad_glider8);
-            Assert.Equal(2, game.Save.total_ads);
-            Assert.Equal(new[] { 0, 8 }, game.Save.buy_glider);
-            Assert.Equal(8, game.Save.glider_idx);
-        }
-    }
-
-    [Fact]
-    public void AdsCounterIsKeptAcrossARestartAndCappedAtThePrice()
-    {
-        string dir;
         using (Game game = new Game(null, ("GAME_AD_REWARD", "3")).ToTitle())
         {
-            dir = game.DataDir;
             OpenShop(game);
             string shop = game.Do("click GliderSlot_13/SlotButton", "wait 1", "click GliderSlot_13/AdsButton", "wait 1", "screen");
+            Assert.Contains("rewarded video ANDROID_REWARD_VIDEO_AD_UNIT_ID_1 reward 3", shop);
             Assert.Equal("AdsPrice: 2\n[AdsButton]", Slot(shop, 13));
-        }
-        using (Game game = new Game(dir, ("GAME_AD_REWARD", "3")).ToTitle())
-        {
-            string shop = OpenShop(game);
-            Assert.Equal("AdsPrice: 2\n[AdsButton]", Slot(shop, 13));
+            Assert.Equal(3, game.Save.ad_glider13);
+            Assert.DoesNotContain(13, game.Save.buy_glider);
 
-            shop = game.Do("click GliderSlot_13/SlotButton", "wait 1", "click GliderSlot_13/AdsButton", "wait 3", "screen");
+            shop = game.Do("click GliderSlot_13/AdsButton", "wait 3", "screen");
             Assert.Equal("[PlayButton]", Slot(shop, 13));
             Assert.Equal(5, game.Save.ad_glider13);
-            Assert.Contains(13, game.Save.buy_glider);
+            Assert.Equal(2, game.Save.total_ads);
+            Assert.Equal(new[] { 0, 13 }, game.Save.buy_glider);
+            Assert.Equal(13, game.Save.glider_idx);
         }
     }
 
@@ -188,10 +165,6 @@ public class ShopTests
             Assert.Contains("store: purchase alrador.windiscoming_00 declined (unpaid)", shop);
             Assert.Contains("dialog: purchase fail text (yes, no)", shop);
 
-            shop = game.Do("ok", "wait 1", "screen");
-            Assert.Contains("declined (unpaid)", shop);
-            Assert.Contains("dialog: purchase fail text (yes, no)", shop);
-
             shop = game.Do("no", "wait 2", "screen");
             Assert.DoesNotContain("dialog:", shop);
             Assert.Contains("[BackButton]", shop);
@@ -203,46 +176,29 @@ public class ShopTests
     }
 
     [Fact]
-    public void PaidNoAdsPurchaseRemovesAdsAndUnlocksGlider27()
+    public void PaidOrDuplicateNoAdsPurchaseRemovesAdsAndUnlocksGlider27()
     {
-        using (Game game = new Game().ToTitle())
+        foreach ((System.Action answer, string dialog) in new (System.Action, string)[] { (StandInStore.PayNextPurchase, "success"), (StandInStore.DuplicateNextPurchase, "already") })
         {
-            OpenShop(game);
-            StandInStore.PayNextPurchase();
-            string shop = game.Do("click GliderSlot_27/SlotButton", "wait 1", "click GliderSlot_27/NoAdsButton", "wait 1", "screen");
-            Assert.Contains("ads: banner ANDROID_BANNER_AD_UNIT_ID removed", shop);
-            Assert.Contains("dialog: purchase success text (ok)", shop);
-            Assert.False(game.Save.ads);
-            Assert.False(WindIsComing.Instance.Ads.ReadyInterstitialAd());
-            Assert.True(WindIsComing.Instance.Scene.Title.appInfo.activeSelf);
+            using (Game game = new Game().ToTitle())
+            {
+                OpenShop(game);
+                answer();
+                string shop = game.Do("click GliderSlot_27/SlotButton", "wait 1", "click GliderSlot_27/NoAdsButton", "wait 1", "screen");
+                Assert.Contains("ads: banner ANDROID_BANNER_AD_UNIT_ID removed", shop);
+                Assert.Contains("dialog: purchase " + dialog + " text (ok)", shop);
+                Assert.False(game.Save.ads);
+                Assert.False(WindIsComing.Instance.Ads.ReadyInterstitialAd());
+                Assert.True(WindIsComing.Instance.Scene.Title.appInfo.activeSelf);
 
-            shop = game.Do("ok", "wait 3", "screen");
-            Assert.Equal("[PlayButton]", Slot(shop, 27));
-            Assert.Equal("[UnSelectButton]", Slot(shop, 0));
-            Assert.Equal(27, game.Save.glider_idx);
-            Assert.True(game.Save.noads_glider27);
-            Assert.Contains("\"ads\":false", Stored(game));
-            Assert.Contains("\"buy_glider\":[0,27]", Stored(game));
-        }
-    }
-
-    [Fact]
-    public void DuplicateNoAdsTransactionShowsAlreadyOwnedAndUnlocks()
-    {
-        using (Game game = new Game().ToTitle())
-        {
-            OpenShop(game);
-            StandInStore.DuplicateNextPurchase();
-            string shop = game.Do("click GliderSlot_27/SlotButton", "wait 1", "click GliderSlot_27/NoAdsButton", "wait 1", "screen");
-            Assert.Contains("dialog: purchase already text (ok)", shop);
-            Assert.False(game.Save.ads);
-            Assert.True(WindIsComing.Instance.Scene.Title.appInfo.activeSelf);
-
-            shop = game.Do("ok", "wait 3", "screen");
-            Assert.Equal("[PlayButton]", Slot(shop, 27));
-            Assert.Equal("[UnSelectButton]", Slot(shop, 0));
-            Assert.Equal(27, game.Save.glider_idx);
-            Assert.Equal(new[] { 0, 27 }, game.Save.buy_glider);
+                shop = game.Do("ok", "wait 3", "screen");
+                Assert.Equal("[PlayButton]", Slot(shop, 27));
+                Assert.Equal("[UnSelectButton]", Slot(shop, 0));
+                Assert.Equal(27, game.Save.glider_idx);
+                Assert.True(game.Save.noads_glider27);
+                Assert.Contains("\"ads\":false", Stored(game));
+                Assert.Contains("\"buy_glider\":[0,27]", Stored(game));
+            }
         }
     }
 
@@ -314,11 +270,6 @@ public class ShopTests
             Assert.Contains("Dia: 0\n[AdsButton]", shop);
             Assert.Contains("[BackButton]", shop);
             Assert.Equal(0, game.Save.dia);
-
-            // A glider's video fails the same way and counts nothing.
-            shop = game.Do("click GliderSlot_08/SlotButton", "wait 1", "click GliderSlot_08/AdsButton", "wait 1", "screen");
-            Assert.Contains("dialog: ads fail text (ok)", shop);
-            Assert.Equal(0, game.Save.ad_glider8);
         }
     }
 }

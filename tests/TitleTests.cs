@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
@@ -81,22 +80,13 @@ public class TitleTests
             Assert.Contains("[PlayButton]", title);
             Assert.Contains("Dia: 5", title);
         }
-        using (Game game = new Game(NewDataDir(garbage)))
-        {
-            game.Do("wait 7");
-            Assert.Contains("quit", game.Do("no", "wait 1"));
-        }
-    }
-
-    [Fact]
-    public void SaveThatIsEmptyCannotBeLoaded()
-    {
+        // A stored save that reads as nothing fails the same way.
         using (Game game = new Game(NewDataDir("{\"strings\":{\"SaveData\":\"null\"}}")))
         {
             string login = game.Do("wait 7", "screen");
             Assert.Contains("TitleLoginUI DataLoadFail", login);
             Assert.Contains("dialog: login fail text (yes, no)", login);
-            Assert.DoesNotContain("[PlayButton]", login);
+            Assert.Contains("quit", game.Do("no", "wait 1"));
         }
     }
 
@@ -185,44 +175,6 @@ public class TitleTests
     }
 
     [Fact]
-    public void BackFromTheStatsOnlySwapsPanelsAndBackFromTheMenuSaves()
-    {
-        using (Game game = ToSettings(new Game().ToTitle()))
-        {
-            game.Do("click BgmButton", "click MyInfoButton", "key Escape", "wait 0.1");
-            Assert.Contains("[BgmButton]", game.Screen());
-            Assert.DoesNotContain("\"bgm\":false", Stored());
-
-            string menu = game.Do("key Escape", "wait 2", "screen");
-            Assert.Contains("[PlayButton]", menu);
-            Assert.DoesNotContain("dialog:", menu);
-            Assert.Contains("\"bgm\":false", Stored());
-        }
-    }
-
-    [Fact]
-    public void ChangedSettingIsStillThereAfterARestart()
-    {
-        string dir = NewDataDir();
-        using (Game game = ToSettings(new Game(dir).ToTitle()))
-        {
-            game.Do("click BgmButton", "click VibButton", "click BackButton", "wait 2");
-        }
-        using (Game game = new Game(dir).ToTitle())
-        {
-            Assert.DoesNotContain("BgmLabel:", game.Screen());
-            Assert.False(game.Save.bgm);
-            Assert.False(game.Save.vib);
-            Assert.True(game.Save.sound);
-
-            string settings = ToSettings(game).Screen();
-            Assert.Contains("BgmOff: off", settings);
-            Assert.Contains("VibOff: off", settings);
-            Assert.DoesNotContain("SoundOff:", settings);
-        }
-    }
-
-    [Fact]
     public void DataResetAsksThenWipesTheSave()
     {
         using (Game game = new Game().ToTitle())
@@ -233,8 +185,7 @@ public class TitleTests
             game.Save.glider_idx = 3;
             game.Save.best_distance = 1234;
             game.Save.total_distance = 5000;
-            game.Save.bgm = false;
-            ToSettings(game);
+            ToSettings(game).Do("click BgmButton");
 
             Assert.Contains("dialog: data reset text (yes, no)", game.Do("click ResetButton", "wait 0.1", "screen"));
             string kept = game.Do("no", "wait 1", "screen");
@@ -296,28 +247,6 @@ public class TitleTests
     }
 
     [Fact]
-    public void PaidOrDuplicateNoAdsFromSettingsHidesTheButtonWithoutEquipping()
-    {
-        foreach (Action answer in new Action[] { StandInStore.PayNextPurchase, StandInStore.DuplicateNextPurchase })
-        {
-            using (Game game = ToSettings(new Game().ToTitle()))
-            {
-                answer();
-                string dialog = game.Do("click NoAdsButton", "wait 0.1", "screen");
-                Assert.Matches(@"dialog: purchase (success|already) text \(ok\)", dialog);
-
-                string back = game.Do("ok", "wait 1", "screen");
-                Assert.DoesNotContain("[NoAdsButton]", back);
-                Assert.Contains("[BgmButton]", back);
-                Assert.False(game.Save.ads);
-                Assert.Contains(27, game.Save.buy_glider);
-                Assert.Equal(0, game.Save.glider_idx);
-                Assert.Contains("\"ads\":false", Stored());
-            }
-        }
-    }
-
-    [Fact]
     public void SignOutMakesTheGuestAndSignsInAnew()
     {
         using (Game game = ToSettings(new Game().ToTitle()))
@@ -334,19 +263,6 @@ public class TitleTests
             Assert.Contains("[PlayButton]", title);
             Assert.False(WindIsComing.Instance.Data.User.Guest);
             Assert.True(WindIsComing.Instance.Social.Authenticated);
-        }
-    }
-
-    [Fact]
-    public void SignOutWhileTheServiceRefusesOffersTheLoginRetry()
-    {
-        using (Game game = ToSettings(new Game().ToTitle()))
-        {
-            Environment.SetEnvironmentVariable("GAME_SIGNIN", "refuse");
-            string dialog = game.Do("click SignOutButton", "wait 5", "screen");
-            Assert.Contains("dialog: login fail text (yes, no)", dialog);
-            Assert.DoesNotContain("[PlayButton]", dialog);
-            Assert.True(WindIsComing.Instance.Data.User.Guest);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace GoogleMobileAds.Api
                 StandInAds.Print("interstitial " + adUnitId + " no fill");
                 if (OnAdFailedToLoad != null)
                 {
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
                 }
                 return;
             }

@@ -48,7 +48,7 @@ namespace GoogleMobileAds.Api
                 StandInAds.Print("rewarded video " + adUnitId + " no fill");
                 if (OnAdFailedToLoad != null)
                 {
-                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs { Message = "No fill" });
+                    OnAdFailedToLoad(this, new AdFailedToLoadEventArgs());
                 }
                 return;
             }
@@ -58,11 +58,6 @@ namespace GoogleMobileAds.Api
             {
                 OnAdLoaded(this, EventArgs.Empty);
             }
-        }
-
-        public bool IsLoaded()
-        {
-            return loaded;
         }
 
         public void Show()
@@ -83,7 +78,7 @@ namespace GoogleMobileAds.Api
                 StandInAds.Print("rewarded video " + unit + " reward " + amount);
                 if (OnAdRewarded != null)
                 {
-                    OnAdRewarded(this, new Reward { Type = "reward", Amount = amount });
+                    OnAdRewarded(this, new Reward { Amount = amount });
                 }
             }
             else

@@ -29,35 +29,4 @@ public class UIWidget : MonoBehaviour
             widgetColor.a = value;
         }
     }
-
-    // Own alpha times the alpha of each UIPanel on this object and of each UIWidget and UIPanel on
-    // the objects above it.
-    public float finalAlpha
-    {
-        get
-        {
-            float result = alpha;
-            UIPanel ownPanel = GetComponent<UIPanel>();
-            if (ownPanel != null)
-            {
-                result *= ownPanel.alpha;
-            }
-            Transform parent = transform.parent;
-            while (parent != null)
-            {
-                UIWidget widget = parent.GetComponent<UIWidget>();
-                if (widget != null)
-                {
-                    result *= widget.alpha;
-                }
-                UIPanel panel = parent.GetComponent<UIPanel>();
-                if (panel != null)
-                {
-                    result *= panel.alpha;
-                }
-                parent = parent.parent;
-            }
-            return result;
-        }
-    }
 }

@@ -330,20 +330,7 @@ namespace UnityEngine
                 }
                 else
                 {
-                    Behaviour b = c as Behaviour;
-                    if (b != null && b.enabledState)
-                    {
-                        b.enabledState = false;
-                        Call(b, "OnDisable");
-                    }
-                    MonoBehaviour mb = c as MonoBehaviour;
-                    if (mb != null)
-                    {
-                        foreach (Coroutine co in mb.routines.ToArray())
-                        {
-                            Coroutines.Stop(co);
-                        }
-                    }
+                    Retire(c);
                 }
             }
             foreach (Transform t in g.transform.children.ToArray())

@@ -12,22 +12,10 @@ namespace UnityEngine
         [NonSerialized] private Transform tr;
         public int layer;
 
-        public GameObject() : this("New Game Object")
-        {
-        }
-
         public GameObject(string name) : this(name, true)
         {
             Engine.Register(this);
             Engine.Sync(this);
-        }
-
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components)
-            {
-                AddComponent(t);
-            }
         }
 
         // A bare object that is not yet registered; the cloner registers it.
@@ -128,19 +116,6 @@ namespace UnityEngine
             return null;
         }
 
-        public T[] GetComponents<T>()
-        {
-            List<T> list = new List<T>();
-            foreach (Component c in comps)
-            {
-                if (!c.destroyed && c is T)
-                {
-                    list.Add((T)(object)c);
-                }
-            }
-            return list.ToArray();
-        }
-
         public T GetComponentInChildren<T>()
         {
             return GetComponentInChildren<T>(false);
@@ -151,11 +126,6 @@ namespace UnityEngine
             List<T> list = new List<T>();
             Collect(this, includeInactive, list, true);
             return list.Count > 0 ? list[0] : default(T);
-        }
-
-        public T[] GetComponentsInChildren<T>()
-        {
-            return GetComponentsInChildren<T>(false);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -203,11 +173,6 @@ namespace UnityEngine
                 }
             }
             return default(T);
-        }
-
-        public void SendMessage(string methodName)
-        {
-            Engine.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver);
         }
 
         public void SendMessage(string methodName, object value)

@@ -105,11 +105,6 @@ namespace UnityEngine
             return button == 0 && touch;
         }
 
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && touch;
-        }
-
         public static Vector3 mousePosition
         {
             get { return mouse; }

@@ -91,24 +91,5 @@ namespace UnityEngine
                 throw new ArgumentException("JSON parse error: " + e.Message, e);
             }
         }
-
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            object read = FromJson(json, objectToOverwrite.GetType());
-            if (read == null)
-            {
-                return;
-            }
-            for (Type t = objectToOverwrite.GetType(); t != null && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if ((f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !Cloner.NotSerialized(f) && !f.IsInitOnly)
-                    {
-                        f.SetValue(objectToOverwrite, f.GetValue(read));
-                    }
-                }
-            }
-        }
     }
 }

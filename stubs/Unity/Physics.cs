@@ -42,11 +42,6 @@ namespace UnityEngine
             set { av = value; }
         }
 
-        public void AddForce(Vector3 force)
-        {
-            AddForce(force, ForceMode.Force);
-        }
-
         public void AddForce(Vector3 force, ForceMode mode)
         {
             if (isKinematic)
@@ -149,12 +144,6 @@ namespace UnityEngine
 
     public class Collision
     {
-        public Collider collider;
-
-        public GameObject gameObject
-        {
-            get { return collider == null ? null : collider.gameObject; }
-        }
     }
 
     public struct Ray
@@ -182,13 +171,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
-        public float distance;
-
-        public Transform transform
-        {
-            get { return collider == null ? null : collider.transform; }
-        }
     }
 
     public static class Physics
@@ -196,16 +178,6 @@ namespace UnityEngine
         public static Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         private static Dictionary<long, Collider[]> overlaps = new Dictionary<long, Collider[]>();
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, float.PositiveInfinity);
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            return Raycast(ray.origin, ray.direction, out hitInfo, maxDistance);
-        }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
@@ -238,8 +210,6 @@ namespace UnityEngine
                     best = t;
                     hit = true;
                     hitInfo.collider = col;
-                    hitInfo.distance = t;
-                    hitInfo.point = origin + dir * t;
                 }
             }
             return hit;

@@ -99,22 +99,6 @@ namespace UnityEngine
             Write();
         }
 
-        public static void SetInt(string key, int value)
-        {
-            Store s = Data;
-            Remove(s, key);
-            s.ints[key] = value;
-            Write();
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Store s = Data;
-            Remove(s, key);
-            s.floats[key] = value;
-            Write();
-        }
-
         public static string GetString(string key)
         {
             return GetString(key, "");
@@ -126,44 +110,10 @@ namespace UnityEngine
             return Data.strings.TryGetValue(key, out v) ? v : defaultValue;
         }
 
-        public static int GetInt(string key)
-        {
-            return GetInt(key, 0);
-        }
-
-        public static int GetInt(string key, int defaultValue)
-        {
-            int v;
-            return Data.ints.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
-        public static float GetFloat(string key)
-        {
-            return GetFloat(key, 0f);
-        }
-
-        public static float GetFloat(string key, float defaultValue)
-        {
-            float v;
-            return Data.floats.TryGetValue(key, out v) ? v : defaultValue;
-        }
-
         public static bool HasKey(string key)
         {
             Store s = Data;
             return s.strings.ContainsKey(key) || s.ints.ContainsKey(key) || s.floats.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(Data, key);
-            Write();
-        }
-
-        public static void DeleteAll()
-        {
-            store = new Store();
-            Write();
         }
 
         public static void Save()

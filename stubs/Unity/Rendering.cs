@@ -10,9 +10,7 @@ namespace UnityEngine.Rendering
     public enum ShadowCastingMode
     {
         Off,
-        On,
-        TwoSided,
-        ShadowsOnly
+        On
     }
 }
 
@@ -62,12 +60,6 @@ namespace UnityEngine
             floats[propertyName] = value;
         }
 
-        public float GetFloat(string propertyName)
-        {
-            float v;
-            return floats.TryGetValue(propertyName, out v) ? v : 0f;
-        }
-
         internal override Object CloneObject()
         {
             Material m = new Material(this);
@@ -77,30 +69,15 @@ namespace UnityEngine
 
     public class Texture2D : Object
     {
-        public int width;
-        public int height;
-
-        public Texture2D(int width, int height)
-        {
-            this.width = width;
-            this.height = height;
-        }
     }
 
     public class Renderer : Component
     {
-        internal bool enabledFlag = true;
         // The material in use; the first read of `material` makes this renderer its own copy.
         internal Material mat;
         [NonSerialized] internal bool ownsMaterial;
         public ShadowCastingMode shadowCastingMode = ShadowCastingMode.On;
         public bool receiveShadows = true;
-
-        public bool enabled
-        {
-            get { return enabledFlag; }
-            set { enabledFlag = value; }
-        }
 
         public Material material
         {
@@ -117,16 +94,6 @@ namespace UnityEngine
             {
                 mat = value;
                 ownsMaterial = true;
-            }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return mat; }
-            set
-            {
-                mat = value;
-                ownsMaterial = false;
             }
         }
     }
@@ -190,12 +157,6 @@ namespace UnityEngine
             Half(position.z, out hw, out hh);
             Vector3 local = new Vector3((position.x - 0.5f) * 2f * hw, (position.y - 0.5f) * 2f * hh, position.z);
             return transform.position + transform.rotation * local;
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            Vector3 v = WorldToViewportPoint(position);
-            return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
         }
 
         /// A ray from the near plane through the screen point (pixels, origin bottom left).

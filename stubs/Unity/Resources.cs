@@ -14,11 +14,6 @@ namespace UnityEngine
             assets[path] = asset;
         }
 
-        public static Object Load(string path)
-        {
-            return Load(path, typeof(Object));
-        }
-
         public static Object Load(string path, Type systemTypeInstance)
         {
             Object found;
@@ -27,11 +22,6 @@ namespace UnityEngine
                 return found;
             }
             return null;
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return (T)Load(path, typeof(T));
         }
 
         internal static void Clear()

@@ -49,11 +49,6 @@ namespace UnityEngine
             get { return (float)unscaled; }
         }
 
-        public static float realtimeSinceStartup
-        {
-            get { return (float)unscaled; }
-        }
-
         public static int frameCount
         {
             get { return frames; }
@@ -110,11 +105,6 @@ namespace UnityEngine
             rng = new System.Random(seed);
         }
 
-        public static float value
-        {
-            get { return (float)rng.NextDouble(); }
-        }
-
         /// A float between min and max, both included; the bounds may come in either order.
         public static float Range(float min, float max)
         {
@@ -143,11 +133,6 @@ namespace UnityEngine
             Engine.Output("log: " + message);
         }
 
-        public static void LogWarning(object message)
-        {
-            Engine.Output("log: " + message);
-        }
-
         public static void LogError(object message)
         {
             Engine.Output("log: " + message);
@@ -156,14 +141,9 @@ namespace UnityEngine
 
     public enum RuntimePlatform
     {
-        OSXEditor = 0,
         OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
         IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
+        Android = 11
     }
 
     public static class Application
@@ -233,7 +213,6 @@ namespace UnityEngine
     {
         Force,
         Acceleration,
-        Impulse,
-        VelocityChange
+        Impulse
     }
 }
