@@ -65,10 +65,6 @@ public class MainScene : MonoBehaviour
 
     private void StartRun()
     {
-        Time.timeScale = 1f;
-        pause = false;
-        pausedFlight = false;
-
         Title.gameObject.SetActive(false);
 
         GliderData glider = Singleton<WindIsComing>.Instance.Data.Glider;
@@ -82,11 +78,22 @@ public class MainScene : MonoBehaviour
         Game.gameObject.SetActive(true);
         Game.Reset();
 
+        ClearRun();
+        TakeOff();
+    }
+
+    /// <summary>
+    /// Time runs again, unpaused, and the items, gust and effects of the flight are gone.
+    /// </summary>
+    private void ClearRun()
+    {
+        Time.timeScale = 1f;
+        pause = false;
+        pausedFlight = false;
+
         Item.Reset();
         Wind.Reset();
         Effect.Reset();
-
-        TakeOff();
     }
 
     private void TakeOff()
@@ -160,10 +167,6 @@ public class MainScene : MonoBehaviour
 
     public void GoContinue()
     {
-        Time.timeScale = 1f;
-        pause = false;
-        pausedFlight = false;
-
         Game.playUI.gameObject.SetActive(true);
         Game.pauseUI.gameObject.SetActive(false);
         Game.continueUI.gameObject.SetActive(false);
@@ -171,10 +174,7 @@ public class MainScene : MonoBehaviour
         Game.popupUI.gameObject.SetActive(false);
         Game.playUI.Reset();
 
-        Item.Reset();
-        Wind.Reset();
-        Effect.Reset();
-
+        ClearRun();
         TakeOff();
     }
 
@@ -200,15 +200,9 @@ public class MainScene : MonoBehaviour
 
     public void GoTitle(bool reset)
     {
-        Time.timeScale = 1f;
-        pause = false;
-        pausedFlight = false;
-
         Game.gameObject.SetActive(false);
 
-        Item.Reset();
-        Effect.Reset();
-        Wind.Reset();
+        ClearRun();
 
         Singleton<WindIsComing>.Instance.gameState = GameConsts.GAME_STATE.NONE;
 

@@ -89,18 +89,14 @@ public class SocialManager : MonoBehaviour
             return;
         }
 
-        string[] ids = GetAchievementIds(kind);
-        long[] amounts = GetAchievementAmounts(kind);
-        if (ids == null || amounts == null)
+        string[] ids;
+        long[] amounts;
+        if (GetAchievements(kind, out ids, out amounts) == false)
         {
             return;
         }
 
         SaveData save = Singleton<WindIsComing>.Instance.Data.Save;
-        if (save.UnlockedAchievements == null)
-        {
-            save.UnlockedAchievements = new System.Collections.Generic.List<string>();
-        }
         long value = GetAchievementValue(kind, save);
 
         for (int i = 0; i < ids.Length && i < amounts.Length; i++)
@@ -175,45 +171,41 @@ public class SocialManager : MonoBehaviour
             case GameConsts.ACHIEVEMENTS.TAKEOFF:
                 return save.total_takeoff;
             case GameConsts.ACHIEVEMENTS.GLIDER:
-                return save.buy_glider == null ? 0 : save.buy_glider.Count;
+                return save.buy_glider.Count;
             case GameConsts.ACHIEVEMENTS.FANTASTIC_COMBO:
                 return save.total_fantastic_combo;
         }
         return 0;
     }
 
-    private string[] GetAchievementIds(GameConsts.ACHIEVEMENTS kind)
+    /// <summary>
+    /// The platform's Id and Amount arrays of a kind, paired by index.
+    /// </summary>
+    private bool GetAchievements(GameConsts.ACHIEVEMENTS kind, out string[] ids, out long[] amounts)
     {
         bool ios = IsIos();
         switch (kind)
         {
             case GameConsts.ACHIEVEMENTS.DISTANCE:
-                return ios ? GameConsts.iOS_Achievements_Distance_Id : GameConsts.Android_Achievements_Distance_Id;
+                ids = ios ? GameConsts.iOS_Achievements_Distance_Id : GameConsts.Android_Achievements_Distance_Id;
+                amounts = ios ? GameConsts.iOS_Achievements_Distance_Amount : GameConsts.Android_Achievements_Distance_Amount;
+                return true;
             case GameConsts.ACHIEVEMENTS.TAKEOFF:
-                return ios ? GameConsts.iOS_Achievements_TakeOff_Id : GameConsts.Android_Achievements_TakeOff_Id;
+                ids = ios ? GameConsts.iOS_Achievements_TakeOff_Id : GameConsts.Android_Achievements_TakeOff_Id;
+                amounts = ios ? GameConsts.iOS_Achievements_TakeOff_Amount : GameConsts.Android_Achievements_TakeOff_Amount;
+                return true;
             case GameConsts.ACHIEVEMENTS.GLIDER:
-                return ios ? GameConsts.iOS_Achievements_Glider_Id : GameConsts.Android_Achievements_Glider_Id;
+                ids = ios ? GameConsts.iOS_Achievements_Glider_Id : GameConsts.Android_Achievements_Glider_Id;
+                amounts = ios ? GameConsts.iOS_Achievements_Glider_Amount : GameConsts.Android_Achievements_Glider_Amount;
+                return true;
             case GameConsts.ACHIEVEMENTS.FANTASTIC_COMBO:
-                return ios ? GameConsts.iOS_Achievements_FantasticCombo_Id : GameConsts.Android_Achievements_FantasticCombo_Id;
+                ids = ios ? GameConsts.iOS_Achievements_FantasticCombo_Id : GameConsts.Android_Achievements_FantasticCombo_Id;
+                amounts = ios ? GameConsts.iOS_Achievements_FantasticCombo_Amount : GameConsts.Android_Achievements_FantasticCombo_Amount;
+                return true;
         }
-        return null;
-    }
-
-    private long[] GetAchievementAmounts(GameConsts.ACHIEVEMENTS kind)
-    {
-        bool ios = IsIos();
-        switch (kind)
-        {
-            case GameConsts.ACHIEVEMENTS.DISTANCE:
-                return ios ? GameConsts.iOS_Achievements_Distance_Amount : GameConsts.Android_Achievements_Distance_Amount;
-            case GameConsts.ACHIEVEMENTS.TAKEOFF:
-                return ios ? GameConsts.iOS_Achievements_TakeOff_Amount : GameConsts.Android_Achievements_TakeOff_Amount;
-            case GameConsts.ACHIEVEMENTS.GLIDER:
-                return ios ? GameConsts.iOS_Achievements_Glider_Amount : GameConsts.Android_Achievements_Glider_Amount;
-            case GameConsts.ACHIEVEMENTS.FANTASTIC_COMBO:
-                return ios ? GameConsts.iOS_Achievements_FantasticCombo_Amount : GameConsts.Android_Achievements_FantasticCombo_Amount;
-        }
-        return null;
+        ids = null;
+        amounts = null;
+        return false;
     }
 
     private bool IsAndroid()
