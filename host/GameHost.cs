@@ -52,6 +52,20 @@ public class GameHost
             return lines;
         }
         string arg = words.Length > 1 ? words[1].Trim() : "";
+        if (NativeDialog.Current != null && (words[0] == "tap" || words[0] == "click" || words[0] == "key"))
+        {
+            // The native dialog is modal: only the back key reaches it, and dismisses it.
+            if (words[0] == "key" && arg == "Escape")
+            {
+                NativeDialog.Dismiss();
+                Steps(1);
+            }
+            else
+            {
+                Print("error: a dialog is open: " + command);
+            }
+            return lines;
+        }
         float seconds;
         KeyCode key;
         switch (words[0])
@@ -197,7 +211,10 @@ public class GameHost
         return path;
     }
 
-    /// <summary>What a player sees: labels, buttons, the open dialog, the HUD effects.</summary>
+    /// <summary>
+    /// What a player sees: labels, buttons, sprite colours and fills below 1, the open dialog, the
+    /// HUD effects.
+    /// </summary>
     private void Screen()
     {
         foreach (GameObject obj in Shown<Component>())
@@ -211,6 +228,17 @@ public class GameHost
             if (button != null && button.enabled)
             {
                 Print("[" + obj.name + "]");
+            }
+            UI2DSprite sprite = obj.GetComponent<UI2DSprite>();
+            if (sprite != null)
+            {
+                Color32 c = sprite.color;
+                Print(obj.name + ": #" + c.r.ToString("X2") + c.g.ToString("X2") + c.b.ToString("X2"));
+            }
+            UISprite fill = obj.GetComponent<UISprite>();
+            if (fill != null && fill.fillAmount < 1f)
+            {
+                Print(obj.name + ": " + Math.Round(fill.fillAmount * 100f) + "%");
             }
         }
         NativeDialog.Dialog dialog = NativeDialog.Current;

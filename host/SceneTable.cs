@@ -99,6 +99,8 @@ public static class SceneTable
         ["TitleSettingUI.bgmOff .soundOff .vibOff"] = new Spec { Holder = "menu", With = new[] { Part.Of<UILabel>("text", "off") } },
         ["TitleSettingUI.credit"] = new Spec { With = new[] { Part.Of<UILabel>("text", "credit text") } },
         ["TitleHelpUI"] = new Spec { With = new[] { Part.Of<UILabel>("text", "help text") } },
+        ["GamePlayTutorialUI.text"] = new Spec { With = new[] { Part.Of<UILabel>("text", "tap text") } },
+        ["TitleUI.appInfo"] = new Spec { With = new[] { Part.Of<UILabel>("text", "no ads text") } },
     });
 
     /// <summary>

@@ -193,10 +193,13 @@ public class FlightTests
         using (Game game = Start(help: true))
         {
             Gust(game);
+            Assert.Contains("WindSprite: #FF5050", game.Screen());
             // A tap while the gust still comes does nothing: it stops for the tutorial first.
             game.Do("wait 0.2", "tap", "wait 1");
             Assert.Equal(0f, Time.timeScale);
-            Assert.True(WindIsComing.Instance.Scene.Game.playUI.tutorial.text.activeSelf);
+            string hint = game.Screen();
+            Assert.Contains("Text: tap text", hint);
+            Assert.Contains("WindSprite: #FFD600", hint);
             long frozen = Score(game);
             game.Do("wait 1");
             Assert.Equal(frozen, Score(game));
@@ -205,7 +208,7 @@ public class FlightTests
             string first = game.Do("tap", "wait 1", "screen");
             Assert.Contains("effect: PERFECT", first);
             Assert.Equal(1f, Time.timeScale);
-            Assert.False(WindIsComing.Instance.Scene.Game.playUI.tutorial.text.activeSelf);
+            Assert.DoesNotContain("Text: tap text", first);
             Assert.True(game.Save.help);
 
             Gust(game);
@@ -241,6 +244,10 @@ public class FlightTests
             Assert.Equal(0, game.Save.dia_piece);
             Assert.Equal(1, game.Save.dia);
             Assert.Contains("Dia: 1", game.Screen());
+
+            // The next piece shows on the meter.
+            items.GetChild(0).position = Glider.transform.position + new Vector3(0f, 0f, 2f);
+            Assert.Contains("SmallDia: 10%", game.Do("wait 0.5", "screen"));
         }
     }
 
@@ -358,7 +365,9 @@ public class FlightTests
             ToContinue(game);
             game.Do("click ContinueButton", "wait 0.1");
             Assert.Contains("dialog: ads fail text (ok)", game.Screen());
-            game.Do("ok", "wait 4");
+            game.Do("ok", "wait 1");
+            Assert.Contains("Foreground: 23%", game.Screen());
+            game.Do("wait 3");
             Assert.Contains("[ContinueButton]", game.Screen());
             game.Do("wait 1.5");
             Assert.Contains("[ReplayButton]", game.Screen());

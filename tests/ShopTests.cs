@@ -171,7 +171,7 @@ public class ShopTests
             Assert.Equal("[NoAdsButton]", Slot(shop, 27));
             Assert.True(game.Save.ads);
             Assert.Equal(new[] { 0 }, game.Save.buy_glider);
-            Assert.False(WindIsComing.Instance.Scene.Title.appInfo.activeSelf);
+            Assert.DoesNotContain("AppInfo:", shop);
         }
     }
 
@@ -189,7 +189,7 @@ public class ShopTests
                 Assert.Contains("dialog: purchase " + dialog + " text (ok)", shop);
                 Assert.False(game.Save.ads);
                 Assert.False(WindIsComing.Instance.Ads.ReadyInterstitialAd());
-                Assert.True(WindIsComing.Instance.Scene.Title.appInfo.activeSelf);
+                Assert.Contains("AppInfo: no ads text", shop);
 
                 shop = game.Do("ok", "wait 3", "screen");
                 Assert.Equal("[PlayButton]", Slot(shop, 27));

@@ -102,6 +102,9 @@ public class TitleTests
             string menu = game.Do("no", "wait 1", "screen");
             Assert.Contains("[PlayButton]", menu);
             Assert.DoesNotContain("dialog:", menu);
+            string dismissed = game.Do("key Escape", "wait 0.1", "key Escape", "wait 1", "screen");
+            Assert.Contains("[PlayButton]", dismissed);
+            Assert.DoesNotContain("dialog:", dismissed);
 
             game.Do("key Escape", "wait 0.1");
             Assert.Contains("quit", game.Do("ok", "wait 1"));
@@ -192,6 +195,8 @@ public class TitleTests
             Assert.Contains("[ResetButton]", kept);
             Assert.Equal(50, game.Save.dia);
             Assert.Equal(new[] { 0, 3 }, game.Save.buy_glider);
+            game.Do("click ResetButton", "wait 0.1", "key Escape", "wait 1");
+            Assert.Equal(50, game.Save.dia);
 
             string wiped = game.Do("click ResetButton", "wait 0.1", "ok", "wait 1", "screen");
             Assert.Contains("Dia: 0", wiped);
@@ -232,6 +237,7 @@ public class TitleTests
         {
             string fail = game.Do("click NoAdsButton", "wait 0.1", "screen");
             Assert.Contains("dialog: purchase fail text (yes, no)", fail);
+            Assert.Contains("error: a dialog is open", game.Do("click NoAdsButton"));
 
             string again = game.Do("ok", "wait 0.1", "screen");
             Assert.Contains("declined (unpaid)", again);

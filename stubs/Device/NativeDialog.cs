@@ -1,6 +1,7 @@
 // Stand-in for the dialog the native Android popup plugin shows on screen: keeps the one open
 // dialog (a new one replaces it), and an answer closes it and sends OnOk / OnCancel / OnNeutral,
-// with the answer's kind as argument, to the named object like Unity's SendMessage.
+// with the answer's kind as argument, to the named object like Unity's SendMessage; the back key
+// dismisses it and sends OnDismiss.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -55,15 +56,32 @@ namespace UnityEngine
                 return false;
             }
 
+            Close(dialog, MethodFor(kind), kind);
+            return true;
+        }
+
+        /// <summary>The back key: closes the open dialog and sends OnDismiss; false when none is open.</summary>
+        public static bool Dismiss()
+        {
+            Dialog dialog = Current;
+            if (dialog == null)
+            {
+                return false;
+            }
+            Close(dialog, "OnDismiss", "dismiss");
+            return true;
+        }
+
+        private static void Close(Dialog dialog, string method, string argument)
+        {
             // Closed before the answer is sent, so a callback may open the next dialog.
             Current = null;
 
             GameObject target = GameObject.Find(dialog.ObjectName);
             if (target != null)
             {
-                target.SendMessage(MethodFor(kind), kind);
+                target.SendMessage(method, argument);
             }
-            return true;
         }
 
         public static void Clear()
