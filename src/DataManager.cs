@@ -71,14 +71,20 @@ public class DataManager
 
     public void DataReset()
     {
+        bool bgm = Glider.save.bgm;
         Glider.Reset();
         OwnDefaultGlider(Glider.save);
         DataSave();
 
-        // What the title shows from the old save: the diamonds, the glider and the no-ads info.
+        // What the title shows from the old save: the diamonds, the glider, the no-ads info and the
+        // music.
         Singleton<WindIsComing>.Instance.Scene.Common.Reset();
         Singleton<WindIsComing>.Instance.Scene.Glider.SetGlider(Glider.save.glider_idx);
         Singleton<WindIsComing>.Instance.Scene.Title.appInfo.SetActive(Glider.save.ads == false);
+        if (bgm == false)
+        {
+            Singleton<WindIsComing>.Instance.Scene.Sound.PlayBgm();
+        }
     }
 
     /// <summary>

@@ -83,7 +83,8 @@ public class MainScene : MonoBehaviour
     }
 
     /// <summary>
-    /// Time runs again, unpaused, and the items, gust and effects of the flight are gone.
+    /// Time runs again, unpaused, and the items, gust (with its readout) and effects of the flight
+    /// are gone.
     /// </summary>
     private void ClearRun()
     {
@@ -93,6 +94,7 @@ public class MainScene : MonoBehaviour
 
         Item.Reset();
         Wind.Reset();
+        Game.playUI.Reset();
         Effect.Reset();
     }
 
@@ -172,7 +174,6 @@ public class MainScene : MonoBehaviour
         Game.continueUI.gameObject.SetActive(false);
         Game.gameoverUI.gameObject.SetActive(false);
         Game.popupUI.gameObject.SetActive(false);
-        Game.playUI.Reset();
 
         ClearRun();
         TakeOff();

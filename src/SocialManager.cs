@@ -74,6 +74,7 @@ public class SocialManager : MonoBehaviour
 
         Authenticated = false;
         Singleton<WindIsComing>.Instance.Data.User = new UserData();
+        Singleton<WindIsComing>.Instance.Data.DataSave();
 
         Singleton<WindIsComing>.Instance.Scene.Title.GoLoginUI();
     }

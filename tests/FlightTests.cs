@@ -284,7 +284,7 @@ public class FlightTests
     {
         using (Game game = Start())
         {
-            game.Do("wait 3");
+            Gust(game);
             game.Do("click PauseButton", "wait 0.5");
             string paused = game.Screen();
             Assert.Contains("[HomeButton]", paused);
@@ -306,6 +306,8 @@ public class FlightTests
             Assert.Contains("[PlayButton]", title);
             Assert.DoesNotContain("Score:", title);
             Assert.Equal(1f, Time.timeScale);
+            // The next run's climb shows no readout of the gust left behind.
+            Assert.DoesNotContain("WindLabel:", game.Do("click PlayButton", "wait 1", "screen"));
         }
     }
 

@@ -202,6 +202,7 @@ public class TitleTests
             Assert.Contains("Dia: 0", wiped);
             Assert.Contains("[ResetButton]", wiped);
             Assert.DoesNotContain("BgmOff:", wiped);
+            Assert.Contains("BgmLabel: ♪", wiped);
             Assert.Equal(0, game.Save.dia);
             Assert.Equal(new[] { 0 }, game.Save.buy_glider);
             Assert.Equal(0, game.Save.glider_idx);
@@ -257,7 +258,7 @@ public class TitleTests
     {
         using (Game game = ToSettings(new Game().ToTitle()))
         {
-            string login = game.Do("click SignOutButton", "screen");
+            string login = game.Do("click BgmButton", "click SignOutButton", "screen");
             Assert.Contains("signin: signed out", login);
             Assert.Contains("Ver: Ver 1.0.1(4)", login);
             Assert.DoesNotContain("[BgmButton]", login);
@@ -269,6 +270,7 @@ public class TitleTests
             Assert.Contains("[PlayButton]", title);
             Assert.False(WindIsComing.Instance.Data.User.Guest);
             Assert.True(WindIsComing.Instance.Social.Authenticated);
+            Assert.False(game.Save.bgm);
         }
     }
 }
