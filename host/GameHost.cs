@@ -55,7 +55,7 @@ public class GameHost
         if (NativeDialog.Current != null && (words[0] == "tap" || words[0] == "click" || words[0] == "key"))
         {
             // The native dialog is modal: only the back key reaches it, and dismisses it.
-            if (words[0] == "key" && arg == "Escape")
+            if (words[0] == "key" && string.Equals(arg, "Escape", StringComparison.OrdinalIgnoreCase))
             {
                 NativeDialog.Dismiss();
                 Steps(1);
