@@ -60,16 +60,13 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>The back key: closes the open dialog and sends OnDismiss; false when none is open.</summary>
-        public static bool Dismiss()
+        /// <summary>The back key: closes the open dialog and sends OnDismiss.</summary>
+        public static void Dismiss()
         {
-            Dialog dialog = Current;
-            if (dialog == null)
+            if (Current != null)
             {
-                return false;
+                Close(Current, "OnDismiss", "dismiss");
             }
-            Close(dialog, "OnDismiss", "dismiss");
-            return true;
         }
 
         private static void Close(Dialog dialog, string method, string argument)
