@@ -14,8 +14,6 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class GameHost
 {
-    const float Frame = 0.02f;
-
     private readonly Action<string> writer;
     private List<string> lines = new List<string>();
 
@@ -76,7 +74,7 @@ public class GameHost
                     Print("error: wait needs seconds: " + command);
                     break;
                 }
-                Steps((int)Math.Round(seconds / Frame));
+                Steps((int)Math.Round(seconds / Engine.FrameTime));
                 break;
             case "tap":
                 Input.SimulateTouch(new Vector3(360f, 640f, 0f));

@@ -37,11 +37,10 @@ public class CommonUI : MonoBehaviour
 
     public void Reset()
     {
-        // Ten pieces make one gem; the counter resets to zero and one gem is saved, e.g. 12 pieces
-        // become 0, not 2.
+        // Ten pieces make one gem; the rest carry over, e.g. 12 pieces become one gem and 2.
         if (Singleton<WindIsComing>.Instance.Data.Save.dia_piece >= 10)
         {
-            Singleton<WindIsComing>.Instance.Data.Save.dia_piece = 0;
+            Singleton<WindIsComing>.Instance.Data.Save.dia_piece -= 10;
             Singleton<WindIsComing>.Instance.Data.SaveDia(1);
         }
 
@@ -66,8 +65,7 @@ public class CommonUI : MonoBehaviour
         getDiaUIWiget.alpha     = 1f;
         getDiaLabel.text        = "+ " + dia;
 
-        // A new gain restarts the animation; the restarted run keeps the current, possibly moved,
-        // position as its start.
+        // A new gain restarts the animation.
         if (coGetDia != null)
             StopCoroutine(coGetDia);
 
@@ -90,14 +88,14 @@ public class CommonUI : MonoBehaviour
     IEnumerator CoGetDia()
     {
         float           elapsedTime     = 0f;
-        Vector3         startingPos     = getDia.transform.localPosition;
+        Vector3         startingPos     = new Vector3(0f, -50f, 0f);
         Vector3         endPos          = new Vector3(0f, 0f, 0f);
         float           seconds         = 1.5f;
 
         // Holds the popup fully visible for about 1.5 seconds before fading.
         while (elapsedTime < seconds)
         {
-            elapsedTime += Time.fixedDeltaTime;
+            elapsedTime += Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
 
@@ -111,7 +109,7 @@ public class CommonUI : MonoBehaviour
             getDia.transform.localPosition = Vector3.Lerp(
                 getDia.transform.localPosition, endPos, dump);
             getDiaUIWiget.alpha             = 1f - dump;
-            elapsedTime += Time.fixedDeltaTime;
+            elapsedTime += Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
 

@@ -156,9 +156,9 @@ public class EffectManager : MonoBehaviour {
     backgroundEffect = effect;
     int idx = 0;
     if (effect == GameConsts.BACKGROUND_EFFECT.RANDOM) {
-      // Integer Random.Range excludes the upper bound, so idx runs from 0 to Length-1, and the
+      // Integer Random.Range excludes the upper bound, so idx runs from 0 to Length, and the
       // RANDOM value is replaced by the chosen enum value.
-      idx = Random.Range(0, BackGroundEffectPrefab.Length);
+      idx = Random.Range(0, BackGroundEffectPrefab.Length + 1);
       backgroundEffect = (GameConsts.BACKGROUND_EFFECT)idx;
 
     } else {
@@ -167,8 +167,7 @@ public class EffectManager : MonoBehaviour {
     }
 
     // Index 0 means no scenery; any other index k uses prefab k-1, so the array holds one fewer
-    // entry than the non-random enum values. With 4 prefabs, a random pick never reaches the last
-    // prefab.
+    // entry than the non-random enum values.
     if (idx != 0) {
       GameObject obj = Instantiate(BackGroundEffectPrefab[(int)backgroundEffect-1], backGround.transform);
       obj.layer = 1;
@@ -204,10 +203,8 @@ public class EffectManager : MonoBehaviour {
     obj.layer = 1;
 
     float elapsedTime = 0f;
-    // Advances by the fixed timestep once per rendered frame, so real wait time depends on frame
-    // rate. At 0.02 it takes 50 frames, under a second at 60 fps.
     while (elapsedTime < 1f) {
-      elapsedTime += Time.fixedDeltaTime;
+      elapsedTime += Time.unscaledDeltaTime;
       yield return new WaitForEndOfFrame();
     }
 
@@ -231,10 +228,8 @@ public class EffectManager : MonoBehaviour {
   }
   private IEnumerator CoOpenEffect(GameObject obj, float second) {
     float elapsedTime = 0f;
-    // Same frame-counted timing as the gift effect: second / fixedDeltaTime frames, e.g. 1.5 s at
-    // 0.02 is 75 frames.
     while (elapsedTime < second) {
-      elapsedTime += Time.fixedDeltaTime;
+      elapsedTime += Time.unscaledDeltaTime;
       yield return new WaitForEndOfFrame();
     }
 

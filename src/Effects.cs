@@ -59,6 +59,9 @@ public class Effects : MonoBehaviour {
   /// </summary>
   private void OnDisable() {
     StopAllCoroutines();
+    sprite.alpha = 1f;
+    transform.localScale = Vector3.one;
+    sprite.enabled = false;
   }
 
   /// <summary>
@@ -86,11 +89,12 @@ public class Effects : MonoBehaviour {
 
       // Effect
       float t = 0f;
+      float start = Time.unscaledTime;
       sprite.enabled = true;
-      // Lerp with a rising t reaches the target exactly once t hits 1, so with duration 1.5 and
-      // step 0.02 the loop ends after about 75 passes.
+      // Lerp with a rising t reaches the target exactly once t hits 1, when duration real seconds
+      // have passed.
       while (sprite.alpha != alpha || transform.localScale != target_scale) {
-        t += Time.fixedDeltaTime / duration;
+        t = (Time.unscaledTime - start) / duration;
         sprite.alpha = Mathf.Lerp(sprite.alpha, alpha, t);
         transform.localScale = Vector3.Lerp(transform.localScale, target_scale, t);
         yield return new WaitForSecondsRealtime(0.03f);
@@ -128,11 +132,12 @@ public class Effects : MonoBehaviour {
     Vector3 scale = new Vector3(1.6f, 1.6f, 1.6f);
 
     float t = 0f;
+    float start = Time.unscaledTime;
     sprite.enabled = true;
-    // Fades out while growing to 1.6x over about 0.7 / fixedDeltaTime passes, e.g. 35 at 0.02,
-    // then restores alpha and scale for the next play.
+    // Fades out while growing to 1.6x over 0.7 real seconds, then restores alpha and scale for the
+    // next play.
     while (sprite.alpha != alpha || transform.localScale != scale) {
-      t += Time.fixedDeltaTime / duration;
+      t = (Time.unscaledTime - start) / duration;
       sprite.alpha = Mathf.Lerp(sprite.alpha, alpha, t);
       transform.localScale = Vector3.Lerp(transform.localScale, scale, t);
       yield return new WaitForSecondsRealtime(0.03f);

@@ -91,7 +91,7 @@ public class GameContinueUI : MonoBehaviour
             // While the ad is showing the countdown is paused.
             if (!continueAds)
             {
-                continueTime -= Time.fixedDeltaTime;
+                continueTime -= Time.unscaledDeltaTime;
                 foreground.fillAmount = 1f - (continueTime * amout);
             }
             yield return new WaitForEndOfFrame();

@@ -117,6 +117,7 @@ public class GameOverUI : MonoBehaviour
 			starButton.transform.parent.localPosition		= new Vector3( -60f, 0f, 0f );
 			shareButton.transform.parent.localPosition		= new Vector3( 60f, 0f, 0f );
 			leaderboardButton.transform.parent.localPosition= new Vector3( 180f, 0f, 0f );
+			leaderboardButton.transform.parent.gameObject.SetActive( true );
 		}
 		else
 		{
@@ -124,8 +125,6 @@ public class GameOverUI : MonoBehaviour
 			starButton.transform.parent.localPosition		= new Vector3( 0f, 0f, 0f );
 			shareButton.transform.parent.localPosition		= new Vector3( 120f, 0f, 0f );
 
-			// Nothing in this class reactivates the leaderboard, so signing in later does not
-			// bring it back here.
 			leaderboardButton.transform.parent.gameObject.SetActive( false );
 		}
 		

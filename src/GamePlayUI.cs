@@ -110,8 +110,8 @@ public class GamePlayUI : MonoBehaviour
         windSprite.color                = color;
 		renderer.material.color         = color;
 
-        // With "##.#" a speed of 0 prints an empty string, giving just "m/s", and 3.0 prints "3".
-        string speed_text               = speed.ToString( "##.#" );
+        // 3.0 prints "3" and 0.5 prints "0.5".
+        string speed_text               = speed.ToString( "0.#" );
         this.wind_speed_text            = string.Format( "{0}m/s", speed_text );
 
         windLabel.text                  = this.wind_speed_text;
@@ -186,11 +186,9 @@ public class GamePlayUI : MonoBehaviour
             // Lerping from the running value toward the target eases out, so the value approaches
             // dst_y quickly at first.
             cnt_y                       = Mathf.Lerp( cnt_y, dst_y, Mathf.Clamp01( elapsedTime / second ) );
-            // Advances by the fixed step per rendered frame, so the duration follows frame count
-            // rather than wall time.
-            elapsedTime                 += Time.fixedDeltaTime;
+            elapsedTime                 += Time.unscaledDeltaTime;
         
-            cnt_text                    = cnt_y.ToString( "##.#" );
+            cnt_text                    = cnt_y.ToString( "0.#" );
         
             if(  cnt_y != dst_y)
             {

@@ -642,9 +642,8 @@ public class GliderAnimator : MonoBehaviour {
   public IEnumerator MoveOverSpeed(GameObject objectToMove, Vector3 end, float speed) {
     // speed should be 1 unit per second
     while (objectToMove.transform.position != end) {
-      // Stops exactly at end because MoveTowards never overshoots. The step uses the fixed
-      // timestep but runs once per frame.
-      objectToMove.transform.position = Vector3.MoveTowards(objectToMove.transform.position, end, speed * Time.fixedDeltaTime);
+      // Stops exactly at end because MoveTowards never overshoots.
+      objectToMove.transform.position = Vector3.MoveTowards(objectToMove.transform.position, end, speed * Time.unscaledDeltaTime);
       yield return new WaitForEndOfFrame();
     }
   }
@@ -661,7 +660,7 @@ public class GliderAnimator : MonoBehaviour {
     Vector3 startingPos = objectToMove.transform.position;
     while (elapsedTime < seconds) {
       objectToMove.transform.position = Vector3.Lerp(startingPos, end, (elapsedTime / seconds));
-      elapsedTime += Time.fixedDeltaTime;
+      elapsedTime += Time.unscaledDeltaTime;
       yield return new WaitForEndOfFrame();
     }
     // Snaps to end, since the last lerp step stops short of 1.

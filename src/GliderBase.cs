@@ -141,7 +141,8 @@ public class GliderBase : MonoBehaviour
             rb.velocity = Vector3.zero;
         }
         
-        currnetSpeed = rb.velocity;
+        // The impulse reaches rb.velocity only at the next physics step.
+        currnetSpeed = force * speed / rb.mass;
     }
 
     public Vector3 GetSpeed()
@@ -182,7 +183,7 @@ public class GliderBase : MonoBehaviour
         float _speed = (20f + Singleton<WindIsComing>.Instance.Data.GetSpeed());
         rb.AddForce(new Vector3(0f, 1f * -_gravity, 1.0f * _speed), ForceMode.Impulse);
         
-        currnetSpeed = rb.velocity;
+        currnetSpeed = new Vector3(0f, 1f * -_gravity, 1.0f * _speed) / rb.mass;
     }
 
     public void PauseForce()
@@ -213,7 +214,7 @@ public class GliderBase : MonoBehaviour
         // preSpeed was read as a velocity but is applied here as an impulse, so it comes back
         // unchanged only at mass 1.
         rb.AddForce(preSpeed, ForceMode.Impulse);
-        currnetSpeed = rb.velocity;
+        currnetSpeed = preSpeed / rb.mass;
     }
 
     public void ForwardForce()
@@ -228,7 +229,7 @@ public class GliderBase : MonoBehaviour
         // Only the forward part of the stored velocity is restored, so the glider carries on
         // level.
         rb.AddForce(new Vector3(0f, 0f, preSpeed.z), ForceMode.Impulse);
-        currnetSpeed = rb.velocity;
+        currnetSpeed = new Vector3(0f, 0f, preSpeed.z) / rb.mass;
     }
 
     public void StopForce()

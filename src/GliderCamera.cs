@@ -46,9 +46,7 @@ public class GliderCamera : MonoBehaviour
             gliderCamera.transform.localPosition = Vector3.Lerp(gliderCamera.transform.localPosition,
                                                                 cameraPositionTargetPos,
                                                                 Mathf.Clamp01(cameraPositionElapsedTime / cameraPositionTargetTime));
-            // Time moves on by the fixed step each frame, so the 5 second moves last a different
-            // real time at other frame rates.
-            cameraPositionElapsedTime += Time.fixedDeltaTime;
+            cameraPositionElapsedTime += Time.unscaledDeltaTime;
         }
         else 
         {

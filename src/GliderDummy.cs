@@ -70,8 +70,8 @@ public class GliderDummy : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets up the ghost with a random model. idx fixes its starting z and its row in
-    /// GameConsts.trailPos. Example: idx 3 starts at z = -100 + 3 * 50 = 50.
+    /// Sets up the ghost with a random model, whose row in GameConsts.trailPos places its
+    /// trails. idx fixes its starting z. Example: idx 3 starts at z = -100 + 3 * 50 = 50.
     /// </summary>
     public void Init(int _idx)
     {
@@ -119,7 +119,7 @@ public class GliderDummy : MonoBehaviour
         // right one on x.
         for (int i = 0; i < 2; i++)
         {
-            if (GameConsts.trailPos[idx, i] != Vector3.zero)
+            if (GameConsts.trailPos[rndIdx, i] != Vector3.zero)
             {
                 GameObject go3 = GameObject.Instantiate(go2);
 
@@ -131,11 +131,11 @@ public class GliderDummy : MonoBehaviour
 
                 GliderTrail gliderTrail = go3.GetComponent<GliderTrail>();
 
-                gliderTrail.right.transform.localPosition = new Vector3(GameConsts.trailPos[idx, i].x, GameConsts.trailPos[idx, i].y, GameConsts.trailPos[idx, i].z);
+                gliderTrail.right.transform.localPosition = new Vector3(GameConsts.trailPos[rndIdx, i].x, GameConsts.trailPos[rndIdx, i].y, GameConsts.trailPos[rndIdx, i].z);
                 gliderTrail.right.transform.localRotation = Quaternion.identity;
                 gliderTrail.right.transform.localScale = Vector3.one;
 
-                gliderTrail.left.transform.localPosition = new Vector3(-GameConsts.trailPos[idx, i].x, GameConsts.trailPos[idx, i].y, GameConsts.trailPos[idx, i].z);
+                gliderTrail.left.transform.localPosition = new Vector3(-GameConsts.trailPos[rndIdx, i].x, GameConsts.trailPos[rndIdx, i].y, GameConsts.trailPos[rndIdx, i].z);
                 gliderTrail.left.transform.localRotation = Quaternion.identity;
                 gliderTrail.left.transform.localScale = Vector3.one;
 
@@ -243,7 +243,7 @@ public class GliderDummy : MonoBehaviour
         // comes back exactly only when the mass is 1.
         rb.AddForce(preSpeed, ForceMode.Impulse);
 
-        currnetSpeed = rb.velocity;
+        currnetSpeed = preSpeed / rb.mass;
     }
 
     public void Show(bool show)

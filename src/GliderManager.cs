@@ -64,7 +64,7 @@ public class GliderManager : MonoBehaviour
             if (lookAtElapsedTime < lookAtTargetTime)
             {
                 lookAtCurrentPos = Vector3.Lerp(lookAtCurrentPos, lookAtTargetPos, Mathf.Clamp01(lookAtElapsedTime / lookAtTargetTime));
-                lookAtElapsedTime += Time.fixedDeltaTime;
+                lookAtElapsedTime += Time.unscaledDeltaTime;
             }
             else
             {
@@ -218,7 +218,7 @@ public class GliderManager : MonoBehaviour
     {
         while (seconds > 0f)
         {
-            seconds -= Time.fixedDeltaTime;
+            seconds -= Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
         gliderModelBase.trail.SetActive(true);

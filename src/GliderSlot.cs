@@ -567,11 +567,9 @@ public class GliderSlot : MonoBehaviour
         buttonTween.enabled = true;
         Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(0);
         float second = 0.5f;
-        // Counts down by the fixed time step but waits one frame each pass, so the real length
-        // depends on frame rate, not on the 0.5 set here.
         while (second > 0)
         {
-            second -= Time.fixedDeltaTime;
+            second -= Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
         Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
@@ -592,7 +590,7 @@ public class GliderSlot : MonoBehaviour
         float second = 1.5f;
         while (second > 0)
         {
-            second -= Time.fixedDeltaTime;
+            second -= Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
         Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(3);
@@ -602,7 +600,7 @@ public class GliderSlot : MonoBehaviour
         second = 0.5f;
         while (second > 0)
         {
-            second -= Time.fixedDeltaTime;
+            second -= Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
         Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(4);
@@ -825,7 +823,7 @@ public class GliderSlot : MonoBehaviour
         float time = 0.2f;
         while (time > 0f)
         {
-            time -= Time.fixedDeltaTime;
+            time -= Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
     }

@@ -65,7 +65,7 @@ public class GroundManager : MonoBehaviour
 
         GliderBase glider = Singleton<WindIsComing>.Instance.Scene.Glider.glider;
 
-        if(groundBase == null && glider != null)
+        if(groundBase == null || glider == null)
         {
             return;
         }

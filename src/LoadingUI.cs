@@ -62,9 +62,7 @@ public class LoadingUI : MonoBehaviour
         float time = 0.2f;
         while (time > 0)
         {
-            // Each frame subtracts the fixed timestep rather than the frame time, so the real fade
-            // length depends on frame rate.
-            time -= Time.fixedDeltaTime;
+            time -= Time.unscaledDeltaTime;
             widget.alpha = 1.0f - time * 5.0f;
             yield return new WaitForEndOfFrame();
         }
@@ -100,7 +98,7 @@ public class LoadingUI : MonoBehaviour
         float time = 0.2f;
         while (time > 0)
         {
-            time -= Time.fixedDeltaTime;
+            time -= Time.unscaledDeltaTime;
             widget.alpha = time * 5.0f;
             yield return new WaitForEndOfFrame();
         }

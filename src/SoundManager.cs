@@ -94,9 +94,7 @@ public class SoundManager : MonoBehaviour
         float time = audioSource.clip.length;
         while(audioSource.isPlaying)
         {
-            // Counts down by the fixed step each rendered frame, so the fade pace follows frame
-            // rate, not clip time.
-            time -= Time.fixedDeltaTime;
+            time -= Time.unscaledDeltaTime;
             // Volume follows the remaining estimate during the last second, e.g. 0.4 left gives
             // volume 0.4.
             if (time < 1f)

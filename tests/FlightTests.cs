@@ -375,6 +375,17 @@ public class FlightTests
             Assert.Contains("[ReplayButton]", game.Screen());
             Assert.Equal(0, WindIsComing.Instance.Data.Glider.continueCount);
         }
+
+        // At 25 frames a second the countdown still lasts five seconds.
+        using (Game game = Start())
+        {
+            ToContinue(game);
+            Engine.FrameTime = 0.04f;
+            game.Do("wait 3.6");
+            Assert.Contains("Foreground: 90%", game.Screen());
+            game.Do("wait 1");
+            Assert.Contains("[ReplayButton]", game.Screen());
+        }
     }
 
     [Fact]

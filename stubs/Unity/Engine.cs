@@ -23,7 +23,8 @@ namespace UnityEngine
         internal static bool inFixedStep;
         internal static bool inEndOfFrame;
 
-        private const float FrameTime = 0.02f;
+        /// The real time of one frame; a test may set another frame rate.
+        public static float FrameTime = 0.02f;
 
         /// Between BeginBuild and EndBuild no Awake or OnEnable is sent.
         public static void BeginBuild()
@@ -114,6 +115,7 @@ namespace UnityEngine
             inFixedStep = false;
             inEndOfFrame = false;
             QuitRequested = false;
+            FrameTime = 0.02f;
             Resources.Clear();
             SceneManagement.SceneManager.Clear();
             Time.Clear();
@@ -123,7 +125,7 @@ namespace UnityEngine
             PlayerPrefs.Forget();
         }
 
-        /// One frame of 0.02 s real time, in Unity's order.
+        /// One frame of FrameTime real time, in Unity's order.
         public static void Step()
         {
             Time.BeginFrame(FrameTime);
