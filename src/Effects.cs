@@ -38,9 +38,9 @@ public class Effects : MonoBehaviour {
   }
 
   /// <summary>
-  /// OnDestory
+  /// OnDestroy
   /// </summary>
-  private void OnDestory() {
+  private void OnDestroy() {
 
   }
 

@@ -127,7 +127,7 @@ public static class GameConsts{
 	public const int Game_GiftDia = 20;
 	public const int Game_GiftTakeOff = 10;
 
-	public const int Game_MaixSmallDia = 10;
+	public const int Game_MaxSmallDia = 10;
 
 	public const int Game_ComboCount = 2;
 	public const int Game_TutorialCount = 2;

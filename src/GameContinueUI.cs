@@ -84,7 +84,7 @@ public class GameContinueUI : MonoBehaviour
     {
         continueTime    = 5f;
         // 0.2 is 1 divided by the 5 second limit, so fill goes from 0 to 1 over the countdown.
-        var amout       = 0.2f;
+        var amount       = 0.2f;
 
         while (continueTime > 0f)
         {
@@ -92,7 +92,7 @@ public class GameContinueUI : MonoBehaviour
             if (!continueAds)
             {
                 continueTime -= Time.unscaledDeltaTime;
-                foreground.fillAmount = 1f - (continueTime * amout);
+                foreground.fillAmount = 1f - (continueTime * amount);
             }
             yield return new WaitForEndOfFrame();
         }

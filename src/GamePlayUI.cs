@@ -122,14 +122,14 @@ public class GamePlayUI : MonoBehaviour
 		windSprite.color		        = color;
 		renderer.material.color	        = color;
 
-		StartCoroutine( CoSetSeletWind( lv, 1.0f ) );
+		StartCoroutine( CoSetSelectWind( lv, 1.0f ) );
 	} 
 	
 	/// <summary>
 	/// Counts the label up to the height reached for the level; level 0 shows a drop of 10, and
 	/// level 5 shows 30 from combo 2 upward, otherwise 20.
 	/// </summary>
-	private IEnumerator CoSetSeletWind( int lv, float second )
+	private IEnumerator CoSetSelectWind( int lv, float second )
 	{
         float dst_y                     = 0.0f;
 		string text		                = "{0}m ↑";

@@ -16,7 +16,7 @@ public class GliderBase : MonoBehaviour
     [HideInInspector] public bool stop = false;
     [HideInInspector] public GameConsts.FLY_STATE flyState = GameConsts.FLY_STATE.IDLE;
 
-    [HideInInspector] public Vector3 currnetSpeed = Vector3.zero;
+    [HideInInspector] public Vector3 currentSpeed = Vector3.zero;
     [HideInInspector] public Vector3 preSpeed = Vector3.zero;
 
 
@@ -142,7 +142,7 @@ public class GliderBase : MonoBehaviour
         }
         
         // The impulse reaches rb.velocity only at the next physics step.
-        currnetSpeed = force * speed / rb.mass;
+        currentSpeed = force * speed / rb.mass;
     }
 
     public Vector3 GetSpeed()
@@ -152,7 +152,7 @@ public class GliderBase : MonoBehaviour
 
     public void SpeedUp()
     {
-        currnetSpeed = rb.velocity;
+        currentSpeed = rb.velocity;
     }
 
     public void TakeOffForce()
@@ -164,7 +164,7 @@ public class GliderBase : MonoBehaviour
         rb.useGravity = false;
         rb.drag = 0f;
 
-        currnetSpeed = rb.velocity;
+        currentSpeed = rb.velocity;
     }
 
     public void FlyForce()
@@ -183,7 +183,7 @@ public class GliderBase : MonoBehaviour
         float _speed = (20f + Singleton<WindIsComing>.Instance.Data.GetSpeed());
         rb.AddForce(new Vector3(0f, 1f * -_gravity, 1.0f * _speed), ForceMode.Impulse);
         
-        currnetSpeed = new Vector3(0f, 1f * -_gravity, 1.0f * _speed) / rb.mass;
+        currentSpeed = new Vector3(0f, 1f * -_gravity, 1.0f * _speed) / rb.mass;
     }
 
     public void PauseForce()
@@ -199,7 +199,7 @@ public class GliderBase : MonoBehaviour
         rb.drag = 0f;
 
         rb.AddForce(Vector3.zero, ForceMode.Impulse);
-        currnetSpeed = rb.velocity;
+        currentSpeed = rb.velocity;
     }
 
     public void ResumeForce()
@@ -214,7 +214,7 @@ public class GliderBase : MonoBehaviour
         // preSpeed was read as a velocity but is applied here as an impulse, so it comes back
         // unchanged only at mass 1.
         rb.AddForce(preSpeed, ForceMode.Impulse);
-        currnetSpeed = preSpeed / rb.mass;
+        currentSpeed = preSpeed / rb.mass;
     }
 
     public void ForwardForce()
@@ -229,7 +229,7 @@ public class GliderBase : MonoBehaviour
         // Only the forward part of the stored velocity is restored, so the glider carries on
         // level.
         rb.AddForce(new Vector3(0f, 0f, preSpeed.z), ForceMode.Impulse);
-        currnetSpeed = new Vector3(0f, 0f, preSpeed.z) / rb.mass;
+        currentSpeed = new Vector3(0f, 0f, preSpeed.z) / rb.mass;
     }
 
     public void StopForce()
@@ -245,7 +245,7 @@ public class GliderBase : MonoBehaviour
         rb.drag = 0f;
 
         rb.AddForce(Vector3.zero, ForceMode.Impulse);
-        currnetSpeed = rb.velocity;
+        currentSpeed = rb.velocity;
     }
 
     public void Stop()

@@ -20,7 +20,7 @@ public class GliderCamera : MonoBehaviour
 	[HideInInspector] public bool lookAt = false;
     [HideInInspector] public float speed;
     [HideInInspector] public float positionRate;
-    [HideInInspector] public float filedOfViewRate = 0f;
+    [HideInInspector] public float fieldOfViewRate = 0f;
     [HideInInspector] public Vector3 lookAtAnchorPos = Vector3.zero;
     [HideInInspector] public Vector3 cameraPositionTargetPos;
     float cameraPositionElapsedTime = 0f;
@@ -118,7 +118,7 @@ public class GliderCamera : MonoBehaviour
     {
 		speed = defaultSpeed;
 		positionRate = defaultPositionRate;
-		filedOfViewRate = 0f;
+		fieldOfViewRate = 0f;
 
 		transform.position = Vector3.zero;
 		transform.rotation = Quaternion.identity;
@@ -202,8 +202,8 @@ public class GliderCamera : MonoBehaviour
 		GliderAnimator ani = Singleton<WindIsComing>.Instance.Scene.Glider.gliderAnimator;
 
 		// The rate stays at 0 on the title screen, so the field of view is always 50 there.
-		filedOfViewRate = 0f;
-		gliderCamera.fieldOfView = 50f + (ani.fieldOfView * filedOfViewRate);
+		fieldOfViewRate = 0f;
+		gliderCamera.fieldOfView = 50f + (ani.fieldOfView * fieldOfViewRate);
 
         var pivot = Singleton<WindIsComing>.Instance.Scene.Glider.cameraPivot.transform;
 
@@ -229,103 +229,103 @@ public class GliderCamera : MonoBehaviour
         // never carries over.
         speed = defaultSpeed;
         positionRate = defaultPositionRate;
-		filedOfViewRate = 0f;
+		fieldOfViewRate = 0f;
 
         switch (ani.aniState)
         {
             case GameConsts.ANI_STATE.PERFECT_COMOB:
             {
-                filedOfViewRate = 1.2f;
+                fieldOfViewRate = 1.2f;
             }break;
             case GameConsts.ANI_STATE.PERFECT1:
             {
-                filedOfViewRate = 1f;
+                fieldOfViewRate = 1f;
             }break;
             case GameConsts.ANI_STATE.PERFECT2:
             {
-                filedOfViewRate = 0.8f;
+                fieldOfViewRate = 0.8f;
             }break;
             case GameConsts.ANI_STATE.PERFECT3:
             {
-                filedOfViewRate = 1.2f;
+                fieldOfViewRate = 1.2f;
             }break;
 
             case GameConsts.ANI_STATE.EXCELLENT1:
             {
-                filedOfViewRate = 1f;
+                fieldOfViewRate = 1f;
             }break;
             case GameConsts.ANI_STATE.EXCELLENT2:
             {
-                filedOfViewRate = 0.8f;
+                fieldOfViewRate = 0.8f;
             }break;
             case GameConsts.ANI_STATE.EXCELLENT3:
             {
-                filedOfViewRate = 1f;
+                fieldOfViewRate = 1f;
             }break;
 
 			case GameConsts.ANI_STATE.GREAT1:
 			{
-				filedOfViewRate = 0.8f;
+				fieldOfViewRate = 0.8f;
 			}
 			break;
 			case GameConsts.ANI_STATE.GREAT2:
 			{
-				filedOfViewRate = 1f;
+				fieldOfViewRate = 1f;
 			}
 			break;
 			case GameConsts.ANI_STATE.GREAT3:
 			{
-				filedOfViewRate = 1.5f;
+				fieldOfViewRate = 1.5f;
 			}
 			break;
 
 			case GameConsts.ANI_STATE.GOOD1:
 			{
-				filedOfViewRate = 1.0f;
+				fieldOfViewRate = 1.0f;
 			}
 			break;
 			case GameConsts.ANI_STATE.GOOD2:
 			{
-				filedOfViewRate = 1.2f;
+				fieldOfViewRate = 1.2f;
 			}
 			break;
 			case GameConsts.ANI_STATE.GOOD3:
 			{
-				filedOfViewRate = 0.8f;
+				fieldOfViewRate = 0.8f;
 			}
 			break;
 
 			case GameConsts.ANI_STATE.NICE1:
 			{
-				filedOfViewRate = 1f;
+				fieldOfViewRate = 1f;
 			}
 			break;
 			case GameConsts.ANI_STATE.NICE2:
 			{
-				filedOfViewRate = 1f;
+				fieldOfViewRate = 1f;
 			}
 			break;
 			case GameConsts.ANI_STATE.NICE3:
 			{
-				filedOfViewRate = 1f;
+				fieldOfViewRate = 1f;
 			}
 			break;
 
             case GameConsts.ANI_STATE.MISS:
             {
-                filedOfViewRate = 0.4f;
+                fieldOfViewRate = 0.4f;
             }break;
 
             // States not listed keep the base field of view of 50.
             default:
             {
-                filedOfViewRate = 0f;
+                fieldOfViewRate = 0f;
             }break;
         }
 
 		// The field of view is 50 plus the animator's value times the state rate; for example an
 		// animator value of 10 in GREAT3 gives 50 + 10 * 1.5 = 65.
-		gliderCamera.fieldOfView = 50f + (ani.fieldOfView * filedOfViewRate);
+		gliderCamera.fieldOfView = 50f + (ani.fieldOfView * fieldOfViewRate);
 
 		transform.position = pivot.transform.position;
         lookAtAnchorPos = Vector3.zero;

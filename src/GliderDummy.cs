@@ -13,7 +13,7 @@ public class GliderDummy : MonoBehaviour
     Transform ts;
 
     Vector3 preSpeed;
-    Vector3 currnetSpeed;
+    Vector3 currentSpeed;
 
     GliderModelBase gliderModelBase;
     public GliderDummyAnimator gliderAnimator;
@@ -227,7 +227,7 @@ public class GliderDummy : MonoBehaviour
 
         rb.AddForce(Vector3.zero, ForceMode.Impulse);
 
-        currnetSpeed = rb.velocity;
+        currentSpeed = rb.velocity;
     }
 
     public void ResumeForce()
@@ -243,7 +243,7 @@ public class GliderDummy : MonoBehaviour
         // comes back exactly only when the mass is 1.
         rb.AddForce(preSpeed, ForceMode.Impulse);
 
-        currnetSpeed = preSpeed / rb.mass;
+        currentSpeed = preSpeed / rb.mass;
     }
 
     public void Show(bool show)

@@ -244,7 +244,7 @@ public class GliderSlot : MonoBehaviour
     /// Redraws the slot from the save data. buy only ever turns from false to true here, when idx
     /// turns up in save.buy_glider.
     /// </summary>
-    public void Reflash()
+    public void Refresh()
     {
         ads.SetActive(false);
         dia.SetActive(false);
@@ -363,10 +363,10 @@ public class GliderSlot : MonoBehaviour
     }
 
     /// <summary>
-    /// Unlike Set and Reflash, this hides nothing first, so buttons left on from an earlier call
+    /// Unlike Set and Refresh, this hides nothing first, so buttons left on from an earlier call
     /// stay on unless the branch below turns them off.
     /// </summary>
-    public void ReflashPrice(bool buy)
+    public void RefreshPrice(bool buy)
     {
         SaveData save = Singleton<WindIsComing>.Instance.Data.Save;
 
@@ -562,7 +562,7 @@ public class GliderSlot : MonoBehaviour
     /// <summary>
     /// Spins the button for about half a second, then shows the updated price.
     /// </summary>
-    public IEnumerator CoReflashPrice(bool buy = true)
+    public IEnumerator CoRefreshPrice(bool buy = true)
     {
         buttonTween.enabled = true;
         Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(0);
@@ -574,7 +574,7 @@ public class GliderSlot : MonoBehaviour
         }
         Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
         Singleton<WindIsComing>.Instance.Scene.Common.Reset();
-        ReflashPrice(buy);
+        RefreshPrice(buy);
         buttonTween.enabled = false;
         buttonPivot.localRotation = Quaternion.identity;
     }
@@ -605,7 +605,7 @@ public class GliderSlot : MonoBehaviour
         }
         Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(4);
         GoPlay();
-        Reflash();
+        Refresh();
     }
 
     void GoAds()

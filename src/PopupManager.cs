@@ -135,12 +135,12 @@ public class PopupManager : MonoBehaviour
 	/// <summary>
 	/// The final argument is passed to the plugin's openToast unchanged.
 	/// </summary>
-	public void PopupToast(string messageg)
+	public void PopupToast(string message)
 	{
 		UnityEngine.AndroidJNIHelper.debug = true;
 		using (AndroidJavaClass pluginClass = new AndroidJavaClass("net.sweetmelon.android.AndroidNativePopups"))
 		{
-			pluginClass.CallStatic("openToast", messageg, 1);
+			pluginClass.CallStatic("openToast", message, 1);
 		}
 
 	}

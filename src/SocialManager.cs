@@ -27,7 +27,7 @@ public class SocialManager : MonoBehaviour
     /// <summary>
     /// Signs in (the name is the callers' spelling) and answers the login screen.
     /// </summary>
-    public void SingIn()
+    public void SignIn()
     {
         if (IsAndroid() && activated == false)
         {

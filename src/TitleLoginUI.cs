@@ -74,12 +74,12 @@ public class TitleLoginUI : MonoBehaviour
 
         // FadeIn resets the blocker when it ends, so Show puts it back up for the sign-in wait.
         Singleton<WindIsComing>.Instance.Scene.Loading.Show();        
-        SingIn();
+        SignIn();
 	}
 
-    public void SingIn()
+    public void SignIn()
     {
-        Singleton<WindIsComing>.Instance.Social.SingIn();
+        Singleton<WindIsComing>.Instance.Social.SignIn();
     }
 
     public void LoginSuccess()

@@ -164,7 +164,7 @@ public class TitleShopUI : MonoBehaviour
         // runs only after both finish.
         Singleton<WindIsComing>.Instance.Scene.Loading.HiddenShow();
 
-        yield return StartCoroutine(slot.CoReflashPrice());
+        yield return StartCoroutine(slot.CoRefreshPrice());
         yield return StartCoroutine(slot.CoOpenLock());
         
         Singleton<WindIsComing>.Instance.Scene.Loading.Reset();
@@ -186,7 +186,7 @@ public class TitleShopUI : MonoBehaviour
     {
         Singleton<WindIsComing>.Instance.Scene.Loading.HiddenShow();
 
-        yield return StartCoroutine(slot.CoReflashPrice());
+        yield return StartCoroutine(slot.CoRefreshPrice());
         yield return StartCoroutine(slot.CoOpenLock());
         
         Singleton<WindIsComing>.Instance.Scene.Loading.Reset();
@@ -216,7 +216,7 @@ public class TitleShopUI : MonoBehaviour
     {
         Singleton<WindIsComing>.Instance.Scene.Loading.HiddenShow();
 
-        yield return StartCoroutine(slot.CoReflashPrice());
+        yield return StartCoroutine(slot.CoRefreshPrice());
         yield return StartCoroutine(slot.CoOpenLock());
         
         Singleton<WindIsComing>.Instance.Scene.Loading.Reset();
@@ -235,7 +235,7 @@ public class TitleShopUI : MonoBehaviour
 
         // open is passed to the price refresh, and the unlock animation plays only when open is
         // true.
-        yield return StartCoroutine(slot.CoReflashPrice(open));
+        yield return StartCoroutine(slot.CoRefreshPrice(open));
 
         if (open == true)
         {
@@ -283,7 +283,7 @@ public class TitleShopUI : MonoBehaviour
 
         if (success == true)
         {
-            yield return StartCoroutine(slot.CoReflashPrice());
+            yield return StartCoroutine(slot.CoRefreshPrice());
             yield return StartCoroutine(slot.CoOpenLock());
         }
 
