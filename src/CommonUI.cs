@@ -104,11 +104,11 @@ public class CommonUI : MonoBehaviour
 
         while (elapsedTime < seconds)
         {
-            float dump = (elapsedTime / seconds);
+            float ratio = (elapsedTime / seconds);
             // Lerps from the current position, so movement eases out rather than being linear.
             getDia.transform.localPosition = Vector3.Lerp(
-                getDia.transform.localPosition, endPos, dump);
-            getDiaUIWiget.alpha             = 1f - dump;
+                getDia.transform.localPosition, endPos, ratio);
+            getDiaUIWiget.alpha             = 1f - ratio;
             elapsedTime += Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }

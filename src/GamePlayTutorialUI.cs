@@ -69,8 +69,6 @@ public class GamePlayTutorialUI : MonoBehaviour
 	
 	private IEnumerator CoTutorial()
 	{
-		Vector3 targetScale02						= new Vector3( 2.0f, 2.0f, 2.0f );
-
 		while( true )
 		{
 			// Each cycle: 0.75 s pause, the press animation starts, and 0.4 s later the ripple

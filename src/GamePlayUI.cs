@@ -111,8 +111,7 @@ public class GamePlayUI : MonoBehaviour
 		renderer.material.color         = color;
 
         // 3.0 prints "3" and 0.5 prints "0.5".
-        string speed_text               = speed.ToString( "0.#" );
-        this.wind_speed_text            = string.Format( "{0}m/s", speed_text );
+        this.wind_speed_text            = string.Format( "{0}m/s", speed.ToString( "0.#" ) );
 
         windLabel.text                  = this.wind_speed_text;
     }

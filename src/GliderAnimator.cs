@@ -64,8 +64,7 @@ public class GliderAnimator : MonoBehaviour {
     GliderBase glider = WindIsComing.Instance.Scene.Glider.glider;
     // Clears x drift and rotation left by the last clip while keeping height and distance, so each
     // new clip starts upright in its lane.
-    Vector3 pos = new Vector3(0f, glider.transform.position.y, glider.transform.position.z);
-    glider.transform.position = pos;
+    glider.transform.position = new Vector3(0f, glider.transform.position.y, glider.transform.position.z);
     glider.transform.rotation = Quaternion.identity;
   }
 
@@ -390,7 +389,6 @@ public class GliderAnimator : MonoBehaviour {
     WindIsComing.Instance.Scene.light.SetActive(false);
 
     GliderBase glider = WindIsComing.Instance.Scene.Glider.glider;
-    float y = 50f;
     float z = WindIsComing.Instance.Data.GetSpeed();
     // Climbs this many units per physics step until height 50, each step also moving forward by
     // the game speed.

@@ -49,16 +49,16 @@ public class GliderBase : MonoBehaviour
 
             // The next bonus threshold is (bonusDistance + 1) * 500, so with bonusDistance 3 the
             // glider must reach 2000 total.
-            long totalDistance = (Singleton<WindIsComing>.Instance.Data.Glider.bonusDistance + 1) * 500;
+            long nextBonusDistance = (Singleton<WindIsComing>.Instance.Data.Glider.bonusDistance + 1) * 500;
             // At most one bonus is granted per physics step, so a jump past several thresholds
             // pays them out over the following steps.
-            if (Singleton<WindIsComing>.Instance.Data.Glider.total_distance >= totalDistance)
+            if (Singleton<WindIsComing>.Instance.Data.Glider.total_distance >= nextBonusDistance)
             {
                 // The counter is raised before paying, so the same threshold is never paid twice.
                 Singleton<WindIsComing>.Instance.Data.Glider.bonusDistance++;
 
                 Singleton<WindIsComing>.Instance.Data.SaveDia(1);
-                Singleton<WindIsComing>.Instance.Scene.Common.GetDistanceDia(totalDistance, 1);
+                Singleton<WindIsComing>.Instance.Scene.Common.GetDistanceDia(nextBonusDistance, 1);
             }
         }
     }
@@ -342,10 +342,9 @@ public class GliderBase : MonoBehaviour
 
         StopForce();
 
-        var vib = Singleton<WindIsComing>.Instance.Data.Save.vib;
         // The glider vibrates only if the saved setting allows it and the device supports
         // vibration.
-        if (vib && SystemInfo.supportsVibration == true)
+        if (Singleton<WindIsComing>.Instance.Data.Save.vib && SystemInfo.supportsVibration == true)
         {
             Handheld.Vibrate();   
         }

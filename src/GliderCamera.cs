@@ -180,20 +180,20 @@ public class GliderCamera : MonoBehaviour
 
     void SetRotation(Transform target, Vector3 degrees, float damping) 
 	{
-		Vector3 vector = target.position - transform.position;
-		Quaternion quaternion = Quaternion.LookRotation(vector);
+		Vector3 direction = target.position - transform.position;
+		Quaternion lookRotation = Quaternion.LookRotation(direction);
 
-		quaternion *= Quaternion.Euler(degrees.x, degrees.y, degrees.z);
+		lookRotation *= Quaternion.Euler(degrees.x, degrees.y, degrees.z);
 
 		// A damping of 0 turns the rig at once, and otherwise it turns a fraction of the way each
 		// call.
 		if (damping == 0f)
 		{
-		    transform.rotation = Quaternion.Euler(quaternion.eulerAngles.x, quaternion.eulerAngles.y, quaternion.eulerAngles.z);
+		    transform.rotation = Quaternion.Euler(lookRotation.eulerAngles.x, lookRotation.eulerAngles.y, lookRotation.eulerAngles.z);
 		}
 		else
 		{
-			transform.rotation = Quaternion.Slerp(transform.rotation, quaternion, Time.fixedDeltaTime * damping);
+			transform.rotation = Quaternion.Slerp(transform.rotation, lookRotation, Time.fixedDeltaTime * damping);
 		}
 	}
 

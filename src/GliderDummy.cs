@@ -95,25 +95,23 @@ public class GliderDummy : MonoBehaviour
         instance.name = "Glider_" + rndIdx.ToString("00");
         gliderModelBase = instance.GetComponent<GliderModelBase>();
 
-        string path = "Prefabs/Glider/glider_" + rndIdx.ToString("00");
-        GameObject go = (GameObject)GameObject.Instantiate(Resources.Load(path, typeof(GameObject)));
+        GameObject model = (GameObject)GameObject.Instantiate(Resources.Load("Prefabs/Glider/glider_" + rndIdx.ToString("00"), typeof(GameObject)));
 
-        go.transform.parent = instance.transform;
-        go.transform.localPosition = Vector3.zero;
+        model.transform.parent = instance.transform;
+        model.transform.localPosition = Vector3.zero;
 
-        go.transform.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
-        go.transform.localScale = Vector3.one;
+        model.transform.localRotation = Quaternion.Euler(new Vector3(0f, 90f, 0f));
+        model.transform.localScale = Vector3.one;
 
-        MeshRenderer mesh = go.GetComponentInChildren<MeshRenderer>();
-        mesh.material.shader = Shader.Find("Unlit/Transparent Color");
-        mesh.material.color = new Color(1, 1, 1, 0.3f);
-        mesh.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
-        mesh.receiveShadows = false;
+        MeshRenderer meshRenderer = model.GetComponentInChildren<MeshRenderer>();
+        meshRenderer.material.shader = Shader.Find("Unlit/Transparent Color");
+        meshRenderer.material.color = new Color(1, 1, 1, 0.3f);
+        meshRenderer.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
+        meshRenderer.receiveShadows = false;
 
         Transform trail_anchor = gliderModelBase.trail.transform;
 
-        string path2 = "Prefabs/Glider/GliderDummyTrail";
-        GameObject go2 = Resources.Load(path2, typeof(GameObject)) as GameObject;
+        GameObject trailPrefab = Resources.Load("Prefabs/Glider/GliderDummyTrail", typeof(GameObject)) as GameObject;
 
         // Each row holds two trail pairs. A zero vector means no pair; the left trail mirrors the
         // right one on x.
@@ -121,15 +119,15 @@ public class GliderDummy : MonoBehaviour
         {
             if (GameConsts.trailPos[rndIdx, i] != Vector3.zero)
             {
-                GameObject go3 = GameObject.Instantiate(go2);
+                GameObject trail = GameObject.Instantiate(trailPrefab);
 
-                go3.transform.parent = trail_anchor;
-                go3.transform.localPosition = Vector3.zero;
-                go3.transform.localRotation = Quaternion.identity;
-                go3.transform.localScale = Vector3.one;
+                trail.transform.parent = trail_anchor;
+                trail.transform.localPosition = Vector3.zero;
+                trail.transform.localRotation = Quaternion.identity;
+                trail.transform.localScale = Vector3.one;
 
 
-                GliderTrail gliderTrail = go3.GetComponent<GliderTrail>();
+                GliderTrail gliderTrail = trail.GetComponent<GliderTrail>();
 
                 gliderTrail.right.transform.localPosition = new Vector3(GameConsts.trailPos[rndIdx, i].x, GameConsts.trailPos[rndIdx, i].y, GameConsts.trailPos[rndIdx, i].z);
                 gliderTrail.right.transform.localRotation = Quaternion.identity;
@@ -198,8 +196,6 @@ public class GliderDummy : MonoBehaviour
         rb.useGravity = false;
         rb.drag = 0f;
 
-        float x = 0f;
-
         float y = 20f * Random.Range(0.1f, 0.25f);
 
         if (ts.position.z < Singleton<WindIsComing>.Instance.Scene.Glider.glider.transform.position.z)
@@ -207,7 +203,7 @@ public class GliderDummy : MonoBehaviour
             y = 20f * Random.Range(2f, 2.5f);
         }
 
-        rb.AddForce(new Vector3(x, 0f, 1f * y), ForceMode.Impulse);
+        rb.AddForce(new Vector3(0f, 0f, 1f * y), ForceMode.Impulse);
         gliderModelBase.ClearTrail(true);
     }
 

@@ -134,9 +134,9 @@ public class GliderGrid : MonoBehaviour
     {
         // The panel springs to the negated local position of the slot, which brings that slot to
         // the centre.
-        SpringPanel panel = SpringPanel.Begin(uiScrollView.gameObject, 
-                                              -gliderSlots[idx].transform.localPosition,
-                                              3f);
+        SpringPanel.Begin(uiScrollView.gameObject, 
+                          -gliderSlots[idx].transform.localPosition,
+                          3f);
         uiCenterOnChild.CenterOn(gliderSlots[idx].transform);    
     }
 }

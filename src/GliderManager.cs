@@ -74,8 +74,7 @@ public class GliderManager : MonoBehaviour
             }
             // The camera x is taken from the offset alone, while y and z follow the glider plus
             // the offset.
-            Vector3 cameraPos = new Vector3(lookAtCurrentPos.x, glider.transform.position.y + lookAtCurrentPos.y, glider.transform.position.z + lookAtCurrentPos.z);
-            cameraPivot.position = cameraPos;
+            cameraPivot.position = new Vector3(lookAtCurrentPos.x, glider.transform.position.y + lookAtCurrentPos.y, glider.transform.position.z + lookAtCurrentPos.z);
             // Items are spawned from a point 60 units ahead of the glider.
             itemPivot.position = new Vector3(glider.transform.position.x, glider.transform.position.y, glider.transform.position.z + 60f);
             gliderCollider.position = new Vector3(glider.transform.position.x, glider.transform.position.y, glider.transform.position.z);
@@ -124,16 +123,15 @@ public class GliderManager : MonoBehaviour
         // and GameConsts.trailPos needs at least 35 rows of 2.
         for (var i = 0; i < 35; i++)
         {
-            GameObject gmo = Instantiate(gliderModelBasePrefab, gliderAnimator.transform);
-            gmo.name = "Glider_" + i.ToString("00");
-            gmo.transform.localPosition = Vector3.zero;
-            gmo.transform.localRotation = Quaternion.identity;
-            gmo.transform.localScale = Vector3.one;
-            GliderModelBase gliderModelBase = gmo.GetComponent<GliderModelBase>();
+            GameObject modelHolder = Instantiate(gliderModelBasePrefab, gliderAnimator.transform);
+            modelHolder.name = "Glider_" + i.ToString("00");
+            modelHolder.transform.localPosition = Vector3.zero;
+            modelHolder.transform.localRotation = Quaternion.identity;
+            modelHolder.transform.localScale = Vector3.one;
+            GliderModelBase gliderModelBase = modelHolder.GetComponent<GliderModelBase>();
 
-            var path1 = "Prefabs/Glider/glider_" + i.ToString("00");
-            GameObject character = (GameObject)Instantiate(Resources.Load(path1, typeof(GameObject)));
-            character.transform.parent = gmo.transform;
+            GameObject character = (GameObject)Instantiate(Resources.Load("Prefabs/Glider/glider_" + i.ToString("00"), typeof(GameObject)));
+            character.transform.parent = modelHolder.transform;
             character.transform.localPosition = Vector3.zero;
             // Each model is turned 90 degrees about y inside its holder.
             character.transform.localRotation = Quaternion.Euler(new Vector3(0, 90, 0));
@@ -142,24 +140,23 @@ public class GliderManager : MonoBehaviour
             // Only model 00 starts active; SetGlider later picks the one to show.
             if (i > 0)
             {
-                gmo.SetActive(false);
+                modelHolder.SetActive(false);
             }
 
             var trailContainer = gliderModelBase.trail.transform;
-            var path2 = "Prefabs/Glider/GliderTrail";
-            GameObject gliderTrailPrefab = Resources.Load(path2, typeof(GameObject)) as GameObject;
+            GameObject gliderTrailPrefab = Resources.Load("Prefabs/Glider/GliderTrail", typeof(GameObject)) as GameObject;
             for (var j = 0; j < 2; j++)
             {
                 // A zero entry means that trail slot is unused for this model, so each model gets
                 // 0 to 2 trail pairs.
                 if (GameConsts.trailPos[i, j] != Vector3.zero)
                 {
-                    GameObject gmt = Instantiate(gliderTrailPrefab);
-                    gmt.transform.parent = trailContainer;
-                    gmt.transform.localPosition = Vector3.zero;
-                    gmt.transform.localRotation = Quaternion.identity;
-                    gmt.transform.localScale = Vector3.one;
-                    GliderTrail gliderTrail = gmt.GetComponent<GliderTrail>();
+                    GameObject trailObject = Instantiate(gliderTrailPrefab);
+                    trailObject.transform.parent = trailContainer;
+                    trailObject.transform.localPosition = Vector3.zero;
+                    trailObject.transform.localRotation = Quaternion.identity;
+                    trailObject.transform.localScale = Vector3.one;
+                    GliderTrail gliderTrail = trailObject.GetComponent<GliderTrail>();
                     gliderTrail.right.transform.localPosition = new Vector3(GameConsts.trailPos[i, j].x, GameConsts.trailPos[i, j].y, GameConsts.trailPos[i, j].z);
                     gliderTrail.right.transform.localRotation = Quaternion.identity;
                     gliderTrail.right.transform.localScale = Vector3.one;

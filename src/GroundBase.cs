@@ -61,14 +61,14 @@ public class GroundBase : MonoBehaviour
     public void Set(GroundManager.GROUND_TYPE groundType)
     {
         int idx = (int)groundType;
-        GameObject resTree = Resources.Load(treePrefabsFilename[(int)groundType], typeof(GameObject)) as GameObject;
+        GameObject resTree = Resources.Load(treePrefabsFilename[idx], typeof(GameObject)) as GameObject;
         GameObject tree = Instantiate(resTree);
         tree.transform.parent = anchor.transform;
         tree.transform.localPosition = Vector3.zero;
         tree.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 0));
         tree.transform.localScale = Vector3.one;
 
-        GameObject resShadow = Resources.Load(shadowPrefabsFilename[(int)groundType], typeof(GameObject)) as GameObject;
+        GameObject resShadow = Resources.Load(shadowPrefabsFilename[idx], typeof(GameObject)) as GameObject;
         GameObject shadow = Instantiate(resShadow);
         shadow.transform.parent = anchor.transform;
         shadow.transform.localPosition = Vector3.zero;

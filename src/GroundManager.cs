@@ -70,7 +70,6 @@ public class GroundManager : MonoBehaviour
             return;
         }
 
-        float x = glider.transform.position.x;
         float y = glider.transform.position.y;
         float z = glider.transform.position.z;
 
@@ -93,13 +92,10 @@ public class GroundManager : MonoBehaviour
             distances[0].transform.position = new Vector3(5.0f, y, distances[0].transform.position.z);
             distances[1].transform.position = new Vector3(5.0f, y, distances[1].transform.position.z);
 
-            float itemWidth = 100;
-
-            if (z - (distanceIdx * itemWidth) > 0)
+            if (z - (distanceIdx * GameConsts.Ground_DistanceLine) > 0)
             {
                 distances[distanceIdx % distances.Length].transform.position = new Vector3(0, y, (distanceIdx + 1) * 100);
-                string txt = string.Format("{0:#,###m\n▼}", Singleton<WindIsComing>.Instance.Data.Glider.positionResetCount * 1000.0f + (distanceIdx + 1) * 100);
-                Singleton<WindIsComing>.Instance.Scene.Game.distancesLabel[distanceIdx % distances.Length].text = txt;
+                Singleton<WindIsComing>.Instance.Scene.Game.distancesLabel[distanceIdx % distances.Length].text = string.Format("{0:#,###m\n▼}", Singleton<WindIsComing>.Instance.Data.Glider.positionResetCount * 1000.0f + (distanceIdx + 1) * 100);
 
                 distanceIdx++;
             }

@@ -47,18 +47,18 @@ public class ItemManager : MonoBehaviour
                 idx++;
             }
 
-            int temp = 0;
+            int removedCount = 0;
             for (int i = 0; i < itemDia.Count; i++)
             {
-                GameObject o = itemDia[i - temp];
+                GameObject item = itemDia[i - removedCount];
 
-                if (o != null)
+                if (item != null)
                 {
-                    if (o.transform.position.z < Singleton<WindIsComing>.Instance.Scene.Glider.glider.transform.position.z - 50)
+                    if (item.transform.position.z < Singleton<WindIsComing>.Instance.Scene.Glider.glider.transform.position.z - 50)
                     {
-                        itemDia.Remove(o);
-                        Destroy(o);
-                        temp++;
+                        itemDia.Remove(item);
+                        Destroy(item);
+                        removedCount++;
                     }
                 }
             }

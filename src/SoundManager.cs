@@ -54,13 +54,13 @@ public class SoundManager : MonoBehaviour
             return;
         }
     
-        // Range with int bounds excludes the max, so num indexes bgmClip; bgmName must have at
+        // Range with int bounds excludes the max, so clipIdx indexes bgmClip; bgmName must have at
         // least as many entries as bgmClip.
-        int num = Random.Range(0, bgmClip.Length);
-        bgmAudioSource.clip = bgmClip[num];
+        int clipIdx = Random.Range(0, bgmClip.Length);
+        bgmAudioSource.clip = bgmClip[clipIdx];
         bgmAudioSource.loop = true;
         bgmAudioSource.Play();
-        bgmLabel.text = string.Format("♪ {0}", bgmName[num]);
+        bgmLabel.text = string.Format("♪ {0}", bgmName[clipIdx]);
 
     }
 
