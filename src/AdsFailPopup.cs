@@ -77,7 +77,7 @@ public class AdsFailPopup : MonoBehaviour
 
     private void GoBack()
     {
-        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
 
         StartCoroutine(CoBack());
     }

@@ -38,15 +38,15 @@ public class CommonUI : MonoBehaviour
     public void Reset()
     {
         // Ten pieces make one gem; the rest carry over, e.g. 12 pieces become one gem and 2.
-        if (Singleton<WindIsComing>.Instance.Data.Save.dia_piece >= 10)
+        if (Singleton<WindIsComing>.Instance.Data.Save.dia_piece >= GameConsts.Game_MaxSmallDia)
         {
-            Singleton<WindIsComing>.Instance.Data.Save.dia_piece -= 10;
+            Singleton<WindIsComing>.Instance.Data.Save.dia_piece -= GameConsts.Game_MaxSmallDia;
             Singleton<WindIsComing>.Instance.Data.SaveDia(1);
         }
 
         // Fill shows pieces toward the next gem, e.g. 7 pieces gives 0.7.
         Singleton<WindIsComing>.Instance.Scene.Common.smallDia.fillAmount = 
-            Singleton<WindIsComing>.Instance.Data.Save.dia_piece / 10f;
+            Singleton<WindIsComing>.Instance.Data.Save.dia_piece / (float)GameConsts.Game_MaxSmallDia;
 
         // The "#,###" format prints nothing for zero, so zero is written out as "0".
         if (Singleton<WindIsComing>.Instance.Data.Save.dia > 0)

@@ -99,7 +99,7 @@ public class DataResetPopup : MonoBehaviour
 
     private void GoBack()
     {
-        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
 
         StartCoroutine(CoBack());
     }

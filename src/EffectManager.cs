@@ -117,7 +117,7 @@ public class EffectManager : MonoBehaviour {
     GameObject prefab = Resources.Load("Prefabs/GliderDummy", typeof(GameObject)) as GameObject;
     // Always three dummies, each named with a two-digit suffix, e.g. GliderDummy_00 to
     // GliderDummy_02, and given its index through Init.
-    for (int i=0; i<3; i++) {
+    for (int i=0; i<GameConsts.Glider_DummyCount; i++) {
       GameObject obj = Instantiate(prefab, transform);
       obj.name = "GliderDummy_" + i.ToString("00");
       obj.transform.localPosition = Vector3.zero;
@@ -138,7 +138,7 @@ public class EffectManager : MonoBehaviour {
     // The enum value indexes HudEffectPrefab directly, so the array order must match HUD_EFFECT.
     GameObject obj = Instantiate(HudEffectPrefab[(int)effect], Vector3.zero, Quaternion.identity, uiHud.transform);
     // Layer 5 is Unity's built-in UI layer, so the flash is drawn by cameras that render UI.
-    obj.layer = 5;
+    obj.layer = (int)GameConsts.LAYER.UI;
     // Random offset inside the HUD: x from -0.75 to 0, y from 0.25 to 0.75, e.g. (-0.3, 0.5, 0).
     obj.transform.localPosition = new Vector3(
       Random.Range(0f, -0.75f),
@@ -170,7 +170,7 @@ public class EffectManager : MonoBehaviour {
     // entry than the non-random enum values.
     if (idx != 0) {
       GameObject obj = Instantiate(BackGroundEffectPrefab[(int)backgroundEffect-1], backGround.transform);
-      obj.layer = 1;
+      obj.layer = (int)GameConsts.LAYER.FX;
     }
   }
 
@@ -186,7 +186,7 @@ public class EffectManager : MonoBehaviour {
         // then scaled up 3x.
         GameObject obj = Instantiate(getDiaEffectPrefab, ts.position, Quaternion.identity, fxGliderCamera);
         obj.transform.localScale = new Vector3(3f, 3f, 3f);
-        obj.layer = 14;
+        obj.layer = (int)GameConsts.LAYER.ITEM;
         fxEffects.Add(obj);
         break;
     }
@@ -200,7 +200,7 @@ public class EffectManager : MonoBehaviour {
     // total changes.
     GameObject obj = Instantiate(getGiftEffectPrefab, fxEffectCamera);
     obj.transform.localScale = new Vector3(1f, 1f, 1f);
-    obj.layer = 1;
+    obj.layer = (int)GameConsts.LAYER.FX;
 
     float elapsedTime = 0f;
     while (elapsedTime < 1f) {
@@ -223,7 +223,7 @@ public class EffectManager : MonoBehaviour {
     GameObject obj = Instantiate(openEffectPrefab, pos, Quaternion.identity, fxUICamera);
     // Scaled 100x to suit the UI camera's units.
     obj.transform.localScale = new Vector3(100f, 100f, 100f);
-    obj.layer = 5;
+    obj.layer = (int)GameConsts.LAYER.UI;
     StartCoroutine(CoOpenEffect(obj, second));
   }
   private IEnumerator CoOpenEffect(GameObject obj, float second) {

@@ -82,7 +82,7 @@ public class GameContinueUI : MonoBehaviour
 
     IEnumerator CoTimer()
     {
-        continueTime    = 5f;
+        continueTime    = GameConsts.ContinueTime;
         // 0.2 is 1 divided by the 5 second limit, so fill goes from 0 to 1 over the countdown.
         var amount       = 0.2f;
 
@@ -107,7 +107,7 @@ public class GameContinueUI : MonoBehaviour
         if (sender.name == "ContinueButton")
         {
             // Watching the ad refills the full five seconds for when the timer resumes.
-            continueTime = 5f;
+            continueTime = GameConsts.ContinueTime;
             continueAds = true;
             Singleton<WindIsComing>.Instance.Ads.ShowRewardBasedVideoAd(GameConsts.REWARDVIDEO_TYPE.CONTINUE);
         }
@@ -154,7 +154,7 @@ public class GameContinueUI : MonoBehaviour
     private void GoBack()
     {
         // Plays gem sound source 1 before fading out to game over.
-        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
         StartCoroutine(CoBack());
     }
 

@@ -86,7 +86,7 @@ public class GameExitPopup : MonoBehaviour
 
     void GoBack()
     {       
-        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
 
         StartCoroutine(CoBack());
     }

@@ -89,7 +89,7 @@ public class GameOverUI : MonoBehaviour
 	{
 		// A gift is granted every tenth takeoff, e.g. takeoff 10, 20, 30; takeoff 0 also counts,
 		// since 0 % 10 == 0.
-		if( Singleton<WindIsComing>.Instance.Data.Save.total_takeoff % 10 == 0 ) Singleton<WindIsComing>.Instance.Data.Save.gift 				= true; 
+		if( Singleton<WindIsComing>.Instance.Data.Save.total_takeoff % GameConsts.Game_GiftTakeOff == 0 ) Singleton<WindIsComing>.Instance.Data.Save.gift 				= true; 
 
 		// The flags are cleared as soon as the gift is shown, so it is offered once even if not
 		// taken; the round-count gift wins over the achievement gift, which then waits for a later
@@ -137,7 +137,7 @@ public class GameOverUI : MonoBehaviour
 	{
 		// An interstitial runs on every third takeoff, only when ads are enabled and one is
 		// loaded; the screen stays invisible until the ad reports completion.
-		if( Singleton<WindIsComing>.Instance.Data.Save.ads && Singleton<WindIsComing>.Instance.Data.Save.total_takeoff % 3 == 0 && Singleton<WindIsComing>.Instance.Ads.ReadyInterstitialAd() )
+		if( Singleton<WindIsComing>.Instance.Data.Save.ads && Singleton<WindIsComing>.Instance.Data.Save.total_takeoff % GameConsts.AdsInterstitial_TakeOff == 0 && Singleton<WindIsComing>.Instance.Ads.ReadyInterstitialAd() )
 		{
 			Singleton<WindIsComing>.Instance.Ads.ShowInterstitialAd();
 			
@@ -163,7 +163,7 @@ public class GameOverUI : MonoBehaviour
 		else if( sender.name == "GiftButton" ) 
 		{
 			// The gift always pays 20.
-			this.GoGift( 20 );
+			this.GoGift( GameConsts.Game_GiftDia );
 		}
 		else if( sender.name == "HomeButton" )
 		{
@@ -202,7 +202,7 @@ public class GameOverUI : MonoBehaviour
 	/// </summary>
 	public void GoAds( int dia )
 	{
-		Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+		Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
 		ads.SetActive( false );
 		
 		this.StartCoroutine( CoAds( dia ) );

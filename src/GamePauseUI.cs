@@ -108,7 +108,7 @@ public class GamePauseUI : MonoBehaviour
 	{
 		// Leaving for the title must restore time as well, or the next scene would start frozen.
 		Time.timeScale = 1.0f;
-		Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+		Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
 		
 		this.StartCoroutine( CoExit() );
 	}

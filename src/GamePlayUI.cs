@@ -136,43 +136,43 @@ public class GamePlayUI : MonoBehaviour
 		if( lv == 0 )
 		{
 			text	                    = "{0}m ↓";
-            dst_y                       = 10.0f;
+            dst_y                       = GameConsts.Wind_MissDistance;
         }
 		else if( lv == 1 )
 		{
-            dst_y                       = 2.0f;
+            dst_y                       = GameConsts.Wind_NiceDistance;
         }
 		else if( lv == 2 )
 		{
-            dst_y                       = 5.0f;
+            dst_y                       = GameConsts.Wind_GoodDistance;
         }
 		else if( lv == 3 )
 		{
-            dst_y                       = 10.0f;
+            dst_y                       = GameConsts.Wind_GreatDistance;
         }
 		else if( lv == 4 )
 		{
-            dst_y                       = 15.0f;
+            dst_y                       = GameConsts.Wind_ExcellentDistance;
         }
 		else if( lv == 5 )
 		{
-			if( Singleton<WindIsComing>.Instance.Data.Glider.combo < 2 )
+			if( Singleton<WindIsComing>.Instance.Data.Glider.combo < GameConsts.Game_ComboCount )
 			{
 			    if( Singleton<WindIsComing>.Instance.Data.Glider.combo == 0 )
 			    {
 				
 			    }
 
-                dst_y                   = 20.0f;
+                dst_y                   = GameConsts.Wind_PerfectDistance;
             }
 			else
 		    {
-			    if( Singleton<WindIsComing>.Instance.Data.Glider.combo == 2)
+			    if( Singleton<WindIsComing>.Instance.Data.Glider.combo == GameConsts.Game_ComboCount)
 			    {
 			
 			    }
 			
-                dst_y                   = 30.0f;
+                dst_y                   = GameConsts.Wind_PerfectComboDistance;
             }
 		}
 		

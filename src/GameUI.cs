@@ -54,7 +54,7 @@ public class GameUI : MonoBehaviour
         {
             // Each position reset is worth 1000 points on top of the current distance, e.g. 2
             // resets and 345.6 distance give 2345 after the cast truncates.
-            long _score = (long)(Singleton<WindIsComing>.Instance.Data.Glider.positionResetCount * 1000f + Singleton<WindIsComing>.Instance.Data.Glider.distance);
+            long _score = (long)(Singleton<WindIsComing>.Instance.Data.Glider.positionResetCount * GameConsts.PositionResetDistance + Singleton<WindIsComing>.Instance.Data.Glider.distance);
             // Zero or negative scores always show "0", so the label never shows a minus sign.
             if (_score > 0)
             {

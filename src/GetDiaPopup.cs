@@ -77,7 +77,7 @@ public class GetDiaPopup : MonoBehaviour
 
     private void GoBack()
     {
-        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
 
 		// Any running fade-in keeps going alongside the fade-out; nothing stops it.
 		StartCoroutine(CoBack());

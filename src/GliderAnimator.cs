@@ -393,12 +393,12 @@ public class GliderAnimator : MonoBehaviour {
     // Climbs this many units per physics step until height 50, each step also moving forward by
     // the game speed.
     float speed = 0.45454547f;
-    while (glider.transform.position.y < 50f) {
+    while (glider.transform.position.y < GameConsts.Glider_DefaultTakeOffPosition) {
       glider.transform.position += new Vector3(0f, speed, z);
       yield return new WaitForFixedUpdate();
     }
     // Snaps to exactly 50 because the last step can overshoot.
-    glider.transform.position = new Vector3(glider.transform.position.x, 50f, glider.transform.position.z);
+    glider.transform.position = new Vector3(glider.transform.position.x, GameConsts.Glider_DefaultTakeOffPosition, glider.transform.position.z);
     WindIsComing.Instance.Scene.Glider.glider.PositionModify();
     WindIsComing.Instance.Scene.Fly();
 
@@ -407,7 +407,7 @@ public class GliderAnimator : MonoBehaviour {
   private IEnumerator CoFlyStart() {
     // Scenery stays hidden until the camera field of view is exactly 50; if it never lands on
     // exactly 50 it stays hidden.
-    while (WindIsComing.Instance.Scene.Camera.glierCamera.gliderCamera.fieldOfView != 50f) {
+    while (WindIsComing.Instance.Scene.Camera.glierCamera.gliderCamera.fieldOfView != GameConsts.GliderCamera_DefaultFieldView) {
       yield return new WaitForFixedUpdate();
     }
 
@@ -517,35 +517,35 @@ public class GliderAnimator : MonoBehaviour {
 	// with no bonus.
 	switch (aniState) {
 	case GameConsts.ANI_STATE.PERFECT_COMOB:
-          y = 30f;
+          y = GameConsts.Wind_PerfectComboDistance;
           break;
 	case GameConsts.ANI_STATE.PERFECT1:
 	case GameConsts.ANI_STATE.PERFECT2:
 	case GameConsts.ANI_STATE.PERFECT3:
-          y = 20f;
+          y = GameConsts.Wind_PerfectDistance;
           break;
 	case GameConsts.ANI_STATE.EXCELLENT1:
 	case GameConsts.ANI_STATE.EXCELLENT2:
 	case GameConsts.ANI_STATE.EXCELLENT3:
-          y = 15f;
+          y = GameConsts.Wind_ExcellentDistance;
           break;
 	case GameConsts.ANI_STATE.GREAT1:
 	case GameConsts.ANI_STATE.GREAT2:
 	case GameConsts.ANI_STATE.GREAT3:
-          y = 10f;
+          y = GameConsts.Wind_GreatDistance;
           break;
 	case GameConsts.ANI_STATE.GOOD1:
 	case GameConsts.ANI_STATE.GOOD2:
 	case GameConsts.ANI_STATE.GOOD3:
-          y = 5f;
+          y = GameConsts.Wind_GoodDistance;
           break;
 	case GameConsts.ANI_STATE.NICE1:
 	case GameConsts.ANI_STATE.NICE2:
 	case GameConsts.ANI_STATE.NICE3:
-          y = 2f;
+          y = GameConsts.Wind_NiceDistance;
           break;
 	case GameConsts.ANI_STATE.MISS:
-          y = 10f;
+          y = GameConsts.Wind_MissDistance;
           z = 0f;
           break;
 	default:

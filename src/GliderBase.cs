@@ -57,8 +57,8 @@ public class GliderBase : MonoBehaviour
                 // The counter is raised before paying, so the same threshold is never paid twice.
                 Singleton<WindIsComing>.Instance.Data.Glider.bonusDistance++;
 
-                Singleton<WindIsComing>.Instance.Data.SaveDia(1);
-                Singleton<WindIsComing>.Instance.Scene.Common.GetDistanceDia(nextBonusDistance, 1);
+                Singleton<WindIsComing>.Instance.Data.SaveDia(GameConsts.Bonus_Distance_Dia);
+                Singleton<WindIsComing>.Instance.Scene.Common.GetDistanceDia(nextBonusDistance, GameConsts.Bonus_Distance_Dia);
             }
         }
     }
@@ -179,8 +179,8 @@ public class GliderBase : MonoBehaviour
         rb.mass = 1f;
         // The downward part is 7.5 plus the data gravity value and the forward part is 20 plus the
         // data speed value; with both at 0 the impulse is (0, -7.5, 20).
-        float _gravity = (7.5f + Singleton<WindIsComing>.Instance.Data.GetGravity());
-        float _speed = (20f + Singleton<WindIsComing>.Instance.Data.GetSpeed());
+        float _gravity = (GameConsts.DefaultGravity + Singleton<WindIsComing>.Instance.Data.GetGravity());
+        float _speed = (GameConsts.DefaultSpeed + Singleton<WindIsComing>.Instance.Data.GetSpeed());
         rb.AddForce(new Vector3(0f, 1f * -_gravity, 1.0f * _speed), ForceMode.Impulse);
         
         currentSpeed = new Vector3(0f, 1f * -_gravity, 1.0f * _speed) / rb.mass;
@@ -280,7 +280,7 @@ public class GliderBase : MonoBehaviour
 
         // The title screen moves the glider forward at the base flying speed with no downward
         // part.
-        SetSpeed(new Vector3(0f, 0f, 1f), 20f + Singleton<WindIsComing>.Instance.Data.GetSpeed(), false);
+        SetSpeed(new Vector3(0f, 0f, 1f), GameConsts.DefaultSpeed + Singleton<WindIsComing>.Instance.Data.GetSpeed(), false);
     }
 
     public void Idle()

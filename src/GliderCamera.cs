@@ -20,7 +20,7 @@ public class GliderCamera : MonoBehaviour
 	[HideInInspector] public bool lookAt = false;
     [HideInInspector] public float speed;
     [HideInInspector] public float positionRate;
-    [HideInInspector] public float fieldOfViewRate = 0f;
+    [HideInInspector] public float fieldOfViewRate = GameConsts.GliderCamera_DefaultFieldOfViewRate;
     [HideInInspector] public Vector3 lookAtAnchorPos = Vector3.zero;
     [HideInInspector] public Vector3 cameraPositionTargetPos;
     float cameraPositionElapsedTime = 0f;
@@ -92,9 +92,9 @@ public class GliderCamera : MonoBehaviour
         cameraPositionElapsedTime = 0f;
         cameraPositionTargetTime = 0f;
 
-        gliderCamera.fieldOfView = 50f;
-        gliderCamera.nearClipPlane = 0.1f;
-        gliderCamera.farClipPlane = 350f;
+        gliderCamera.fieldOfView = GameConsts.GliderCamera_DefaultFieldView;
+        gliderCamera.nearClipPlane = GameConsts.GliderCamera_DefaultNearClipPlane;
+        gliderCamera.farClipPlane = GameConsts.GliderCamera_DefaultFarClipPlane;
 
         gliderCamera.transform.localPosition = GameConsts.GliderCamera_InitPosition; 
     }
@@ -118,7 +118,7 @@ public class GliderCamera : MonoBehaviour
     {
 		speed = defaultSpeed;
 		positionRate = defaultPositionRate;
-		fieldOfViewRate = 0f;
+		fieldOfViewRate = GameConsts.GliderCamera_DefaultFieldOfViewRate;
 
 		transform.position = Vector3.zero;
 		transform.rotation = Quaternion.identity;
@@ -136,8 +136,8 @@ public class GliderCamera : MonoBehaviour
 		transform.localRotation = Quaternion.identity;
 		transform.localScale = Vector3.one;
 
-        gliderCamera.nearClipPlane = 0.1f;
-        gliderCamera.farClipPlane = 350f;
+        gliderCamera.nearClipPlane = GameConsts.GliderCamera_DefaultNearClipPlane;
+        gliderCamera.farClipPlane = GameConsts.GliderCamera_DefaultFarClipPlane;
 
 		gliderCamera.transform.localRotation = Quaternion.identity;
 		gliderCamera.transform.localScale = Vector3.one;
@@ -147,8 +147,8 @@ public class GliderCamera : MonoBehaviour
 
     public void Fly()
     {
-        gliderCamera.nearClipPlane = 0.1f;
-        gliderCamera.farClipPlane = 350f;
+        gliderCamera.nearClipPlane = GameConsts.GliderCamera_DefaultNearClipPlane;
+        gliderCamera.farClipPlane = GameConsts.GliderCamera_DefaultFarClipPlane;
 
         gliderCamera.transform.localRotation = Quaternion.identity;
         gliderCamera.transform.localScale = Vector3.one;
@@ -158,8 +158,8 @@ public class GliderCamera : MonoBehaviour
 
     public void Landing()
     {
-		gliderCamera.nearClipPlane = 0.1f;
-		gliderCamera.farClipPlane = 350f;
+		gliderCamera.nearClipPlane = GameConsts.GliderCamera_DefaultNearClipPlane;
+		gliderCamera.farClipPlane = GameConsts.GliderCamera_DefaultFarClipPlane;
 
 		gliderCamera.transform.localRotation = Quaternion.identity;
 		gliderCamera.transform.localScale = Vector3.one;
@@ -169,8 +169,8 @@ public class GliderCamera : MonoBehaviour
 
     public void Arrive()
     {
-		gliderCamera.nearClipPlane = 0.1f;
-		gliderCamera.farClipPlane = 350f;
+		gliderCamera.nearClipPlane = GameConsts.GliderCamera_DefaultNearClipPlane;
+		gliderCamera.farClipPlane = GameConsts.GliderCamera_DefaultFarClipPlane;
 
 		gliderCamera.transform.localRotation = Quaternion.identity;
         gliderCamera.transform.localScale = Vector3.one;
@@ -202,8 +202,8 @@ public class GliderCamera : MonoBehaviour
 		GliderAnimator ani = Singleton<WindIsComing>.Instance.Scene.Glider.gliderAnimator;
 
 		// The rate stays at 0 on the title screen, so the field of view is always 50 there.
-		fieldOfViewRate = 0f;
-		gliderCamera.fieldOfView = 50f + (ani.fieldOfView * fieldOfViewRate);
+		fieldOfViewRate = GameConsts.GliderCamera_DefaultFieldOfViewRate;
+		gliderCamera.fieldOfView = GameConsts.GliderCamera_DefaultFieldView + (ani.fieldOfView * fieldOfViewRate);
 
         var pivot = Singleton<WindIsComing>.Instance.Scene.Glider.cameraPivot.transform;
 
@@ -229,7 +229,7 @@ public class GliderCamera : MonoBehaviour
         // never carries over.
         speed = defaultSpeed;
         positionRate = defaultPositionRate;
-		fieldOfViewRate = 0f;
+		fieldOfViewRate = GameConsts.GliderCamera_DefaultFieldOfViewRate;
 
         switch (ani.aniState)
         {
@@ -319,13 +319,13 @@ public class GliderCamera : MonoBehaviour
             // States not listed keep the base field of view of 50.
             default:
             {
-                fieldOfViewRate = 0f;
+                fieldOfViewRate = GameConsts.GliderCamera_DefaultFieldOfViewRate;
             }break;
         }
 
 		// The field of view is 50 plus the animator's value times the state rate; for example an
 		// animator value of 10 in GREAT3 gives 50 + 10 * 1.5 = 65.
-		gliderCamera.fieldOfView = 50f + (ani.fieldOfView * fieldOfViewRate);
+		gliderCamera.fieldOfView = GameConsts.GliderCamera_DefaultFieldView + (ani.fieldOfView * fieldOfViewRate);
 
 		transform.position = pivot.transform.position;
         lookAtAnchorPos = Vector3.zero;

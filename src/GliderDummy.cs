@@ -65,7 +65,7 @@ public class GliderDummy : MonoBehaviour
 
         transform.localPosition = new Vector3(x, y, z);
         transform.localRotation = Quaternion.identity;
-        transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
+        transform.localScale = GameConsts.Glider_DefaultScale;
         FlyForce();
     }
 
@@ -85,11 +85,11 @@ public class GliderDummy : MonoBehaviour
 
         transform.localPosition = new Vector3(x, y, z);
         transform.localRotation = Quaternion.identity;
-        transform.localScale = new Vector3(2.5f, 2.5f, 2.5f);
+        transform.localScale = GameConsts.Glider_DefaultScale;
 
         // The upper bound is exclusive, so models 00 to 34 can be picked, matching the two-digit
         // prefab names.
-        int rndIdx = Random.Range(0, 35);
+        int rndIdx = Random.Range(0, GameConsts.Glider_TotalCount);
 
         GameObject instance = GameObject.Instantiate(gliderModelBasePrefab, anchor.transform);
         instance.name = "Glider_" + rndIdx.ToString("00");

@@ -48,7 +48,7 @@ public class GliderGrid : MonoBehaviour
         gliderSlots.Clear();
         // Exactly 35 slots are built, and each one needs a matching glider_NN prefab from 00 to 34
         // in Resources.
-        for (int i = 0; i < 35; i++)
+        for (int i = 0; i < GameConsts.Glider_TotalCount; i++)
         {
             GameObject _obj = Instantiate<GameObject>(gliderSlotPrefab, transform);
             _obj.name = "GliderSlot_" + i.ToString("00");
@@ -67,10 +67,10 @@ public class GliderGrid : MonoBehaviour
             _glider.transform.localScale = Vector3.one;
             // Layer 12 is set on the root and on the first mesh found, so that mesh falls in the
             // same layer as the root.
-            _glider.layer = 12;
+            _glider.layer = (int)GameConsts.LAYER.GLIDER_UI;
 
             MeshRenderer _mr = _glider.GetComponentInChildren<MeshRenderer>();
-            _mr.gameObject.layer = 12; 
+            _mr.gameObject.layer = (int)GameConsts.LAYER.GLIDER_UI; 
 
             gliderSlots.Add(_slot);
         }

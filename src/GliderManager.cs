@@ -49,7 +49,7 @@ public class GliderManager : MonoBehaviour
         {
             // Past 1000 units forward the whole scene is shifted back; only resets during GAME
             // state count toward the saved reset total.
-            if (glider.transform.position.z > 1000f)
+            if (glider.transform.position.z > GameConsts.PositionResetDistance)
             {
                 if (Singleton<WindIsComing>.Instance.state == GameConsts.STATE.GAME)
                 {
@@ -121,7 +121,7 @@ public class GliderManager : MonoBehaviour
 
         // Builds all 35 selectable models up front. Resources must hold glider_00 to glider_34,
         // and GameConsts.trailPos needs at least 35 rows of 2.
-        for (var i = 0; i < 35; i++)
+        for (var i = 0; i < GameConsts.Glider_TotalCount; i++)
         {
             GameObject modelHolder = Instantiate(gliderModelBasePrefab, gliderAnimator.transform);
             modelHolder.name = "Glider_" + i.ToString("00");

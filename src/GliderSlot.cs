@@ -572,7 +572,7 @@ public class GliderSlot : MonoBehaviour
             second -= Time.unscaledDeltaTime;
             yield return new WaitForEndOfFrame();
         }
-        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
         Singleton<WindIsComing>.Instance.Scene.Common.Reset();
         RefreshPrice(buy);
         buttonTween.enabled = false;

@@ -95,7 +95,7 @@ public class GroundManager : MonoBehaviour
             if (z - (distanceIdx * GameConsts.Ground_DistanceLine) > 0)
             {
                 distances[distanceIdx % distances.Length].transform.position = new Vector3(0, y, (distanceIdx + 1) * 100);
-                Singleton<WindIsComing>.Instance.Scene.Game.distancesLabel[distanceIdx % distances.Length].text = string.Format("{0:#,###m\n▼}", Singleton<WindIsComing>.Instance.Data.Glider.positionResetCount * 1000.0f + (distanceIdx + 1) * 100);
+                Singleton<WindIsComing>.Instance.Scene.Game.distancesLabel[distanceIdx % distances.Length].text = string.Format("{0:#,###m\n▼}", Singleton<WindIsComing>.Instance.Data.Glider.positionResetCount * GameConsts.PositionResetDistance + (distanceIdx + 1) * 100);
 
                 distanceIdx++;
             }

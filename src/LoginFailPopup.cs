@@ -96,7 +96,7 @@ public class LoginFailPopup : MonoBehaviour
 
     private void GoBack()
     {
-        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
 
         StartCoroutine(CoBack());
     }

@@ -142,7 +142,7 @@ public class MainScene : MonoBehaviour
         SaveData save       = Singleton<WindIsComing>.Instance.Data.Save;
 
         // The same score as GameUI shows.
-        long score = (long)(glider.positionResetCount * 1000f + glider.distance);
+        long score = (long)(glider.positionResetCount * GameConsts.PositionResetDistance + glider.distance);
         if (score > save.best_distance)
         {
             save.best_distance = score;

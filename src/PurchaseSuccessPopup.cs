@@ -72,7 +72,7 @@ public class PurchaseSuccessPopup : MonoBehaviour
 
     private void GoBack()
     {
-        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
 
         StartCoroutine(CoBack());
     }

@@ -69,10 +69,10 @@ public class SkyUI : MonoBehaviour
         uiPanel.depth = -1;
         // Layer 10 is set on the panel and on every effect sprite, so one camera mask covers them
         // all.
-        gameObject.layer = 10;
+        gameObject.layer = (int)GameConsts.LAYER.SKY;
         for (int i = 0; i < TimeEffects.Length; i++)
         {
-            TimeEffects[i].gameObject.layer = 10;
+            TimeEffects[i].gameObject.layer = (int)GameConsts.LAYER.SKY;
             TimeEffects[i].gameObject.SetActive(false);
         }
 

@@ -287,7 +287,7 @@ public class TitleSettingUI : MonoBehaviour
     //배경음악
     private void GoBgm()
     {
-        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(1);
+        Singleton<WindIsComing>.Instance.Scene.Sound.PlayDia(GameConsts.SoundDia.DIA_1);
         // The flag is flipped before music is started or stopped, so the playback state and the
         // overlay both follow the new value.
         Singleton<WindIsComing>.Instance.Data.Save.bgm = !Singleton<WindIsComing>.Instance.Data.Save.bgm;

@@ -111,8 +111,8 @@ public class TitleShopUI : MonoBehaviour
             // The displayed values are base offsets plus per-glider data. For example, a speed of
             // 3 shows as "23m/s". A weight of 0.5 shows as "8g", because the "##.#" format drops
             // the trailing zero. A total of zero renders as an empty number.
-            Singleton<WindIsComing>.Instance.Scene.Title.shopUI.gliderSpeed.text   = string.Format("{0} {1:##.#}m/s", Localization.Get("speed", true),   20d      + Singleton<WindIsComing>.Instance.Data.GetInfo(idx).speed);
-            Singleton<WindIsComing>.Instance.Scene.Title.shopUI.gliderWeight.text  = string.Format("{0} {1:##.#}g", Localization.Get("weight", true),  7.5     + Singleton<WindIsComing>.Instance.Data.GetInfo(idx).weight);
+            Singleton<WindIsComing>.Instance.Scene.Title.shopUI.gliderSpeed.text   = string.Format("{0} {1:##.#}m/s", Localization.Get("speed", true),   GameConsts.DefaultSpeed + Singleton<WindIsComing>.Instance.Data.GetInfo(idx).speed);
+            Singleton<WindIsComing>.Instance.Scene.Title.shopUI.gliderWeight.text  = string.Format("{0} {1:##.#}g", Localization.Get("weight", true),  GameConsts.DefaultGravity + Singleton<WindIsComing>.Instance.Data.GetInfo(idx).weight);
         }
         else
         {
