@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The flight (issue 5): play, takeoff, gusts, tutorial, diamonds, pause, landing, continue and
+/// The flight: play, takeoff, gusts, tutorial, diamonds, pause, landing, continue and
 /// game over, through the host's scene and commands.
 /// </summary>
 public class FlightTests

@@ -7,7 +7,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// Saved progress, achievements, leaderboards and ads across runs (issue 7).
+/// Saved progress, achievements, leaderboards and ads across runs.
 /// </summary>
 public class ProgressTests
 {

@@ -6,7 +6,7 @@ using UnityEngine.Purchasing;
 using Xunit;
 
 /// <summary>
-/// The shop and its purchases (issue 6), from the title menu's ShopButton.
+/// The shop and its purchases, from the title menu's ShopButton.
 /// </summary>
 public class ShopTests
 {

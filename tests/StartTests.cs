@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// The game starts from the host's scenes (issue 3) and keeps its save as the rules say (issue 2).
+/// The game starts from the host's scenes and keeps its save as the rules say.
 /// </summary>
 public class StartTests
 {

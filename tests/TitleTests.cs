@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The title's jobs (issue 4): sign-in and data-load failures, exit, settings, data reset,
+/// The title's jobs: sign-in and data-load failures, exit, settings, data reset,
 /// restore, no-ads and sign out, each through the host's scene as a player would.
 /// </summary>
 public class TitleTests
